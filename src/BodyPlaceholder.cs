@@ -1,0 +1,14 @@
+using DDDControl;
+using DG.Tweening;
+using UnityEngine;
+
+public class BodyPlaceholder : MonoBehaviour {
+
+    void Start () {
+    }
+
+    void Update () {
+
+    }
+
+}

@@ -1,0 +1,6 @@
+using BearAnimation;
+using DDDControl;
+using UnityEngine;
+
+public class BonusAdder : MonoBehaviour {
+}

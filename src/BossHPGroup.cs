@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BossHPGroup : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Text;
+using Rewired;
+
+namespace DDDUI
+{
+    public interface IDisplayIcon
+    {
+        StringBuilder ReplaceIcons(string textToSet, Player input);
+    }
+}

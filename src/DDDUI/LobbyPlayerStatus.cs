@@ -1,0 +1,9 @@
+namespace DDDUI
+{
+    public enum LobbyPlayerStatus
+    {
+        Empty = 0,
+        Selected = 1,
+        Ready = 2
+    }
+}

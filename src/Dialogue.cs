@@ -1,0 +1,6 @@
+public struct Dialogue
+{
+    public string key;
+    public string speaker;
+    public string text;
+}

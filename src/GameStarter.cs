@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GameStarter : MonoBehaviour {
+
+	void Start()
+	{
+		
+	}
+
+	void Update()
+	{
+		
+	}
+}

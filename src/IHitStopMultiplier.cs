@@ -1,0 +1,4 @@
+internal interface IHitStopMultiplier
+{
+    float hitStopMultiplier { get; }
+}

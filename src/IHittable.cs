@@ -1,0 +1,6 @@
+using System;
+
+public interface IHittable
+{
+    AttackListener.AttackResultType ValidateAttack(AttackData adata, Guid attackId);
+}

@@ -1,0 +1,4 @@
+public interface IInteractableOrNot : Iinteractable, IShowingText
+{
+    bool isInteractable { get; }
+}

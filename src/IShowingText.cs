@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IShowingText
+{
+    string DisplayText();
+    Transform GetTransform();
+}

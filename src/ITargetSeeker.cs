@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ITargetSeeker
+{
+    void SetTarget(Transform target);
+}

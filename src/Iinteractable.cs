@@ -1,0 +1,4 @@
+public interface Iinteractable : IShowingText
+{
+    void Activate(PlayerControl control);
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class InGameInfo : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

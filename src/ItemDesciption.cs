@@ -1,0 +1,5 @@
+public struct ItemDesciption
+{
+    public string name;
+    public string text;
+}

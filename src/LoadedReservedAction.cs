@@ -1,0 +1,6 @@
+public struct LoadedReservedAction
+{
+    public string Event;
+    public string String;
+    public float Value;
+}

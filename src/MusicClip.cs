@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct MusicClip
+{
+    public string name;
+    public AudioClip clip;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PauseScreen : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+public struct ShopData
+{
+    public string key;
+    public int price;
+    public float rate;
+}

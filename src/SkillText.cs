@@ -1,0 +1,6 @@
+public struct SkillText
+{
+    public string name;
+    public string text;
+    public int floor;
+}
