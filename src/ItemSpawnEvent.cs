@@ -126,7 +126,7 @@ public class ItemSpawnEvent : EventObject {
         // Gold goes through EffectSpawner with a 0.01 s gap; other items wait 0.1 s.
         if(spawnData == "gold")
         {
-            EffectSpawner.instance.SetGolds(AreaCalculater.GetRandomPoint(collider, testCollide));
+            EffectSpawner.instance.SetGolds(AreaCalculater.GetRandomPoint(collider, testCollide), 1);
             return 0.01f;
         }
 

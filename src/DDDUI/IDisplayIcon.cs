@@ -5,6 +5,6 @@ namespace DDDUI
 {
     public interface IDisplayIcon
     {
-        StringBuilder ReplaceIcons(string textToSet, Player input);
+        StringBuilder ReplaceIcons(string textToSet, Rewired.Player input);
     }
 }
