@@ -1,0 +1,20 @@
+// Stand-in for Candlelight's HyperText (a UI text with style sheets and links) and its style sheet asset.
+using UnityEngine;
+
+namespace Candlelight.UI
+{
+    public class HyperText : UnityEngine.UI.Text
+    {
+        [SerializeField] HyperTextStyles styles;
+
+        public HyperTextStyles Styles
+        {
+            get { return styles; }
+            set { styles = value; }
+        }
+    }
+
+    public class HyperTextStyles : ScriptableObject
+    {
+    }
+}
