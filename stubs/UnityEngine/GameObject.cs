@@ -70,6 +70,7 @@ namespace UnityEngine
                 return rt;
             }
             Attach(c);
+            FillSerialized(c);
             if (activeInHierarchy)
             {
                 c.awoken = true;
@@ -101,6 +102,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
+            if (!includeInactive && !ActiveChain) return GetComponent<T>();   // as the engine: an inactive object still finds its own
             var list = new List<T>();
             Collect(list, includeInactive, true);
             return list.Count > 0 ? list[0] : default;

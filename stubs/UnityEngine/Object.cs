@@ -144,6 +144,19 @@ namespace UnityEngine
             return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
+        // As the engine's serializer: a new component's null strings, arrays, lists and serializable classes are made empty.
+        internal static void FillSerialized(object target, int depth = 0)
+        {
+            foreach (var f in SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsClass && t.GetConstructor(Type.EmptyTypes) != null) { var value = Activator.CreateInstance(t); f.SetValue(target, value); if (!t.IsGenericType && depth < 7) FillSerialized(value, depth + 1); }
+            }
+        }
+
         static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
             foreach (var f in SerializedFields(source.GetType())) f.SetValue(target, CloneValue(f.GetValue(source), map));
