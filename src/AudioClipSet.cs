@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AudioClipSet : ScriptableObject {
+    public AudioClip[] clips;
+
+    public AudioClip GetClip () {
+        return clips[Random.Range (0, clips.Length)];
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+
+/// <summary>
+/// A cell of the dungeon grid. One cell spans 4 world units.
+/// </summary>
+[Serializable]
+public struct Point {
+    public int x;
+    public int y;
+
+    public Point(int x, int y) {
+        this.x = x;
+        this.y = y;
+    }
+
+    public static Point operator +(Point a, Point b) {
+        return new Point(a.x + b.x, a.y + b.y);
+    }
+
+    public static Point operator -(Point a, Point b) {
+        return new Point(a.x - b.x, a.y - b.y);
+    }
+
+    public static bool operator ==(Point a, Point b) {
+        return a.x == b.x && a.y == b.y;
+    }
+
+    public static bool operator !=(Point a, Point b) {
+        return !(a == b);
+    }
+
+    public override bool Equals(object obj) {
+        return obj is Point && this == (Point)obj;
+    }
+
+    public override int GetHashCode() {
+        return x * 397 ^ y;
+    }
+
+    public override string ToString() {
+        return "(" + x + ", " + y + ")";
+    }
+}
