@@ -1,0 +1,187 @@
+// Builds the title scene (index 0): camera, menu, the lobby's four player slots, the countdown and the mannequins.
+using Candlelight.UI;
+using DDDControl;
+using DDDUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+static class TitleScene
+{
+    // The mannequins' weapons, by slot; a player starts the game with the weapon of the mannequin chosen.
+    public static readonly string[] Weapons = { "sword", "dagger", "hammer", "sword" };
+
+    public static void Build()
+    {
+        var camera = Node("Main Camera", null, 0, 1, -10);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        var lobbyCamera = Node("PlayerListCamera", null, 0, 1, 5).AddComponent<Camera>();
+        lobbyCamera.enabled = false;
+
+        Node("PlayerManager", null).AddComponent<PlayerManager>();
+        var music = Node("TitleMusicManager", null);
+        music.AddComponent<AudioSource>();
+        var titleMusic = music.AddComponent<TitleMusicManager>();
+        titleMusic.clips = new[] { Clip("Title"), Clip("TitleLoop") };
+        titleMusic.initialClip = "Title";
+        titleMusic.secondClip = "TitleLoop";
+
+        var events = Node("EventSystem", null);
+        events.AddComponent<EventSystem>();
+        events.AddComponent<GameInputModule>();
+
+        var canvas = Node("Canvas", null);
+        canvas.AddComponent<Canvas>();
+        var menu = Node("MainMenu", canvas.transform).AddComponent<MainMenu>();
+        string[] labels = { "title_start", "title_options", null, null, "title_quit" };
+        menu.selectables = new Selectable[5];
+        for (int i = 0; i < 5; i++)
+        {
+            var button = Node("Button" + i, menu.transform, 0, 2 - i).AddComponent<Button>();
+            int index = i;
+            button.onClick.AddListener(() => menu.ButtonListener(index));
+            if (labels[i] != null) Label(button.transform, "Label", 0, 0, labels[i]);
+            menu.selectables[i] = button;
+        }
+        menu.playerListCamera = lobbyCamera;
+        menu.playerList = PlayerList(canvas.transform);
+
+        var mannequins = Node("MannequinList", null, 0, 0, 10).AddComponent<MannequinList>();
+        for (int i = 0; i < 4; i++) Mannequin(mannequins.transform, i);
+    }
+
+    static GameObject PlayerList(Transform canvas)
+    {
+        var go = Node("PlayerList", canvas);
+        go.SetActive(false);
+        var list = go.AddComponent<PlayerList>();
+        list.pointer = Resources.Load<GameObject>("Prefabs/UI/CharacterPointer");
+        list.components = new PlayerListComponent[4];
+        for (int i = 0; i < 4; i++) list.components[i] = Slot(go.transform, i);
+        var countdown = Node("Countdown", go.transform, 0, 3);
+        countdown.AddComponent<Text>();
+        list.countdown = countdown.AddComponent<Countdown>();
+        countdown.SetActive(false);
+        return go;
+    }
+
+    // One player's panel: profile select, new profile with its visual keyboard, and ready, all hidden at first.
+    static PlayerListComponent Slot(Transform list, int i)
+    {
+        var slot = Node("Slot" + i, list, i * 4 - 6).AddComponent<PlayerListComponent>();
+
+        var select = Hidden("ProfileSelect", slot.transform).AddComponent<ProfileSelect>();
+        select.playerIndex = Label(select.transform, "PlayerIndex", 0, 2);
+        select.profileName = Label(select.transform, "ProfileName", 0, 1);
+        select.leftArrow = Label(select.transform, "LeftArrow", -1, 1, null, "<").gameObject;
+        select.rightArrow = Label(select.transform, "RightArrow", 1, 1, null, ">").gameObject;
+        select.text = Help(select.transform, "lobby_profile");
+        select.availableProfileColor = Color.white;
+        select.usedProfileColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+        slot.selectProfile = select;
+
+        var newProfile = Hidden("NewProfile", slot.transform).AddComponent<NewProfile>();
+        newProfile.profileName = Label(newProfile.transform, "ProfileName", 0, 2);
+        newProfile.message = Label(newProfile.transform, "Message", 0, 1.5f);
+        newProfile.text = Help(newProfile.transform, null);
+        newProfile.cursor = Node("Cursor", newProfile.transform);
+        newProfile.cursor.AddComponent<RectTransform>().sizeDelta = new Vector2(23, 23);
+        var keyboard = Node("Keyboard", newProfile.transform).AddComponent<VisualKeyboard>();
+        var keys = new Selectable[36];
+        for (int k = 0; k < 36; k++)
+        {
+            keys[k] = Key("Key" + k, keyboard.transform, k % 9, k / 9, 20);
+            var visual = keys[k].gameObject.AddComponent<VisualKey>();
+            visual.letter = Label(keys[k].transform, "Letter", 0, 0);
+        }
+        newProfile.done = Key("Done", newProfile.transform, 1, 4, 60);
+        newProfile.delete = Key("Delete", newProfile.transform, 6, 4, 60);
+        Label(newProfile.done.transform, "Label", 0, 0, "lobby_done");
+        Label(newProfile.delete.transform, "Label", 0, 0, "lobby_delete");
+        // Explicit navigation: rows of 9 keys, the bottom row leads down to Done (left half) or Delete.
+        for (int k = 0; k < 36; k++)
+        {
+            int col = k % 9, row = k / 9;
+            if (col > 0) keys[k].selectOnLeft = keys[k - 1];
+            if (col < 8) keys[k].selectOnRight = keys[k + 1];
+            if (row > 0) keys[k].selectOnUp = keys[k - 9];
+            keys[k].selectOnDown = row < 3 ? keys[k + 9] : col < 5 ? newProfile.done : newProfile.delete;
+        }
+        newProfile.done.selectOnUp = keys[28];
+        newProfile.done.selectOnRight = newProfile.delete;
+        newProfile.delete.selectOnUp = keys[33];
+        newProfile.delete.selectOnLeft = newProfile.done;
+        newProfile.focusedButton = keys[0];
+        newProfile.cursor.transform.position = keys[0].transform.position;
+        slot.newProfile = newProfile;
+
+        var ready = Hidden("Ready", slot.transform).AddComponent<Ready>();
+        ready.inputType = Label(ready.transform, "InputType", 0, 2);
+        ready.profileName = Label(ready.transform, "ProfileName", 0, 1);
+        ready.text = Help(ready.transform, "lobby_ready");
+        slot.ready = ready;
+        return slot;
+    }
+
+    static void Mannequin(Transform list, int i)
+    {
+        var go = Node("Mannequin" + i, list, i * 2 - 3);
+        var model = Node("Model", go.transform);
+        model.AddComponent<Animator>();
+        Node("Body", model.transform).AddComponent<BodyPlaceholder>();
+        var slot = go.AddComponent<ItemSlot>();
+        slot.rightHand = Node("RightHand", model.transform, 0.3f, 1).transform;
+        slot.leftHand = Node("LeftHand", model.transform, -0.3f, 1).transform;
+        Node("Light", go.transform, 0, 3).AddComponent<Light>();
+        var mannequin = go.AddComponent<Mannequin>();
+        mannequin.number = i;
+        mannequin.weapon = Weapons[i];
+    }
+
+    static GameObject Node(string name, Transform parent, float x = 0, float y = 0, float z = 0)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(x, y, z);
+        return go;
+    }
+
+    static GameObject Hidden(string name, Transform parent)
+    {
+        var go = Node(name, parent);
+        go.SetActive(false);
+        return go;
+    }
+
+    // A Text; with a LangDB key it shows that entry in the current language.
+    static Text Label(Transform parent, string name, float x, float y, string key = null, string text = "")
+    {
+        var label = Node(name, parent, x, y).AddComponent<Text>();
+        label.text = text;
+        if (key != null) label.gameObject.AddComponent<TextWithLanguages>().textCode = key;
+        return label;
+    }
+
+    // The button hints, with the glyphs of the player's device.
+    static HyperTextHandler Help(Transform parent, string key)
+    {
+        var go = Node("Help", parent, 0, -2);
+        go.AddComponent<HyperText>();
+        var handler = go.AddComponent<HyperTextHandler>();
+        if (key != null) go.AddComponent<TextWithLanguages>().textCode = key;
+        return handler;
+    }
+
+    static Selectable Key(string name, Transform parent, int col, int row, float width)
+    {
+        var go = Node(name, parent, col * 0.3f - 1.2f, -row * 0.3f);
+        go.AddComponent<RectTransform>().sizeDelta = new Vector2(width, 20);
+        return go.AddComponent<Selectable>();
+    }
+
+    static MusicClip Clip(string name)
+    {
+        return new MusicClip { name = name, clip = Resources.Load<AudioClip>("Music/" + name) };
+    }
+}
