@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
 // Scene 1, the game: the run's state, the floor and its dungeon, the spawners, music, camera, light and the HUD.
-static class GameScene
+public static class GameScene
 {
     public static void Build()
     {

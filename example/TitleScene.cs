@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-static class TitleScene
+public static class TitleScene
 {
     // The mannequins' weapons, by slot; a player starts the game with the weapon of the mannequin chosen.
     public static readonly string[] Weapons = { "sword", "dagger", "hammer", "sword" };
