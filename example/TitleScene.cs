@@ -13,6 +13,10 @@ public static class TitleScene
 
     public static void Build()
     {
+        // The mannequins come first: their weapons read the item names, which loads the language before any label listens.
+        var mannequins = Node("MannequinList", null, 0, 0, 10).AddComponent<MannequinList>();
+        for (int i = 0; i < 4; i++) Mannequin(mannequins.transform, i);
+
         var camera = Node("Main Camera", null, 0, 1, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -47,8 +51,6 @@ public static class TitleScene
         menu.playerListCamera = lobbyCamera;
         menu.playerList = PlayerList(canvas.transform);
 
-        var mannequins = Node("MannequinList", null, 0, 0, 10).AddComponent<MannequinList>();
-        for (int i = 0; i < 4; i++) Mannequin(mannequins.transform, i);
     }
 
     static GameObject PlayerList(Transform canvas)
