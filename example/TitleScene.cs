@@ -78,6 +78,9 @@ public static class TitleScene
         select.profileName = Label(select.transform, "ProfileName", 0, 1);
         select.leftArrow = Label(select.transform, "LeftArrow", -1, 1, null, "<").gameObject;
         select.rightArrow = Label(select.transform, "RightArrow", 1, 1, null, ">").gameObject;
+        // Shown only once a profile lies that way.
+        select.leftArrow.SetActive(false);
+        select.rightArrow.SetActive(false);
         select.text = Help(select.transform, "lobby_profile");
         select.availableProfileColor = Color.white;
         select.usedProfileColor = new Color(0.5f, 0.5f, 0.5f, 1f);
