@@ -100,7 +100,9 @@ public class MechanismTests : GameTest
         Engine.Step(15);
         Assert.Equal(0f, child.intensity);
 
+        adjustable.SetPercentage(1f);
         adjustable.SetZero();
+        Engine.Step(6);
         adjustable.SetPercentage(1f);
         Engine.Step(30);
         Assert.Equal(4f, child.intensity);
