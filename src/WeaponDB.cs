@@ -205,7 +205,8 @@ public class LangDB
 		{
 			if (_dictionary == null)
 			{
-				InGameLanguage.LangChangeEvent += LangChangeListener;
+				// First in line, so labels that already listen read the new table.
+				InGameLanguage.LangChangeEvent = (System.Action<string>)LangChangeListener + InGameLanguage.LangChangeEvent;
 				_dictionary = CSVLoader.LoadDictionary<string>("Data/Lang/word_" + InGameLanguage.lang);
 			}
 
