@@ -24,6 +24,7 @@ public static class TitleScene
         lobbyCamera.enabled = false;
 
         Node("PlayerManager", null).AddComponent<PlayerManager>();
+        Node("LangTest", null).AddComponent<LangTest>();
         var music = Node("TitleMusicManager", null);
         music.AddComponent<AudioSource>();
         var titleMusic = music.AddComponent<TitleMusicManager>();

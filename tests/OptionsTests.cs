@@ -45,7 +45,6 @@ public class OptionsTests : GameTest
         NextStart();
         Application.systemLanguage = SystemLanguage.Korean;
         Load(0);
-        Make<LangTest>();
         var start = Object.FindObjectsOfType<TextWithLanguages>().First(t => t.textCode == "title_start").GetComponent<Text>();
         Assert.Equal("시작", start.text);
 
@@ -177,8 +176,6 @@ public class OptionsTests : GameTest
         Load(1);
         Engine.Step(70);
         var player = Object.FindObjectOfType<PlayerControl>().GetComponent<Stats>();
-        player.gameObject.AddComponent<PlayerDeathAchievement>();
-        player.gameObject.AddComponent<TeamKillAchievement>();
         PlayerManager.GetPlayer(0).profile.skills.Clear();
         PlayerStatus.instance.playerGolds[0] = 3001;
         PlayerStatus.instance.progress.AddKill("sword");
