@@ -91,8 +91,11 @@ public class OptionsTests : GameTest
         var keyboard = Hint(0);
         InputFeed.Attach(1);
         var pad = Hint(1);
+        InputFeed.Attach(2, "PlayStation 4 Controller");
+        var playstation = Hint(2);
         Assert.Equal("<quad class=\"z\"> Select  <quad class=\"s\"> New  <quad class=\"x\"> Back", keyboard.text);
         Assert.Equal("<quad class=\"a\"> Select  <quad class=\"a\"> New  <quad class=\"b\"> Back", pad.text);
+        Assert.Equal("[Cross] Select  [Cross] New  [Circle] Back", playstation.text);
 
         InGameLanguage.ChangeLanguage("Ko_KR");
         Assert.Equal("<quad class=\"z\"> 선택  <quad class=\"s\"> 새로 만들기  <quad class=\"x\"> 뒤로", keyboard.text);

@@ -97,13 +97,19 @@ namespace Rewired
                     { "Attack", "X" }, { "Smash", "Y" }, { "Evade", "B" }, { "Use", "A" }, { "NextItem", "Right Shoulder" },
                     { "Select", "A" }, { "Cancel", "B" },
                 };
+                // A PlayStation pad names its buttons its own way.
+                static readonly Dictionary<string, string> playstation = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+                {
+                    { "Attack", "Square" }, { "Smash", "Triangle" }, { "Evade", "Circle" }, { "Use", "Cross" }, { "NextItem", "R1" },
+                    { "Select", "Cross" }, { "Cancel", "Circle" },
+                };
                 readonly ControllerHelper owner;
 
                 internal MapHelper(ControllerHelper owner) { this.owner = owner; }
 
                 public ActionElementMap GetFirstElementMapWithAction(string actionName, bool skipDisabledMaps)
                 {
-                    var maps = owner.joystickCount != 0 ? pad : keyboard;
+                    var maps = owner.joystickCount == 0 ? keyboard : owner.Joysticks[0].name.Contains("PlayStation") ? playstation : pad;
                     return maps.TryGetValue(actionName, out string element) ? new ActionElementMap(element) : null;
                 }
             }
