@@ -68,7 +68,7 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void TheDefaultLanguageIsKoreanOnlyOnAKoreanSystemAndSteamNamesMapToCodes()
+    public void OtherSystemsStartInEnglishAndSteamLanguageNamesMapToCodes()
     {
         NextStart();
         Assert.Equal("En", InGameLanguage.lang);
@@ -291,6 +291,7 @@ public class OptionsTests : GameTest
         ending.clips = new[] { "Ending", "Credits" }.Select(n => new MusicClip { name = n, clip = Resources.Load<AudioClip>("Music/" + n) }).ToArray();
         ending.initialClip = "Ending";
         Engine.Step();
+        Assert.Equal(("Ending", true), (ending.GetComponent<AudioSource>().clip.name, ending.GetComponent<AudioSource>().loop));
         ending.Play("Credits");
         Assert.Equal(("Credits", false), (ending.GetComponent<AudioSource>().clip.name, ending.GetComponent<AudioSource>().loop));
     }
