@@ -110,7 +110,9 @@ public static class GameScene
 
     static void BuildGameOver(Transform canvas)
     {
+        // Built inactive, so that GameOver wakes up with its background and result in place.
         var over = UI("GameOver", canvas);
+        over.SetActive(false);
         var background = over.AddComponent<Image>();
         background.color = new Color(0, 0, 0, 0.7f);
         over.AddComponent<GameOver>().background = background;
@@ -135,6 +137,7 @@ public static class GameScene
         result.continueButton = Button("Continue", resultObject.transform, result.Continue);
         result.retryButton = Button("Retry", resultObject.transform, result.Restart);
         result.exitButton = Button("Main menu", resultObject.transform, result.ToMainMenu);
+        over.SetActive(true);
     }
 
     static void BuildPause(Transform canvas)

@@ -96,9 +96,38 @@ static class Program
         foreach (var p in Object.FindObjectsOfType<CharacterPointer>())
             Console.WriteLine("pointer of " + (p.player.playerIndex + 1) + "P on mannequin " + p.currentPointed + (p.isSelected ? ", selected" : ""));
         foreach (var s in Object.FindObjectsOfType<Stats>())
-            Console.WriteLine("character " + s.name + " at " + At(s.transform.position) + " HP " + s.currentHP);
+            Console.WriteLine("character " + s.name + " at " + At(s.transform.position) + " HP " + s.currentHP + Player(s));
+        foreach (var hud in Object.FindObjectsOfType<PlayerHUD>())
+            Console.WriteLine("hud " + hud.name + ": colour" + Colour(hud.playerColor.color) + ", HP bar " + Percent(hud.HPBar.transform.localScale.x)
+                + ", potions " + hud.potions.GetComponentsInChildren<Image>().Count(i => i.color.Equals(Color.white)) + "/3"
+                + ", accessory " + (hud.accessory.sprite != null ? hud.accessory.sprite.name : "none") + ", medals " + (hud.medal.gameObject.activeSelf ? hud.medal.text : "0"));
+        foreach (var ring in Object.FindObjectsOfType<ItemRing>())
+            Console.WriteLine("item ring of " + ring.target.name + " turned " + Angle(ring.transform.GetChild(1).eulerAngles.z) + ", " + ring.GetComponentsInChildren<ItemRingComponent>().Length + " items");
+        foreach (var meter in Object.FindObjectsOfType<KarmaMeter>())
+            Console.WriteLine("karma meter filled " + Percent(meter.mask.sizeDelta.y / 60f) + ", life tokens " + KarmaManager.lifeToken);
+        if (FloorManager.instance != null)
+            Console.WriteLine("floor " + FloorManager.instance.FloorNum + " " + FloorManager.instance.currentFloorName + ": rooms "
+                + string.Join(", ", FloorManager.instance.dungeonMaker.GetComponentsInChildren<RoomComponent>().Select(r => r.name + " " + At(r.transform.position)))
+                + ", music " + MusicManager.instance.GetComponent<AudioSource>().clip?.name + (MusicManager.instance.GetComponent<AudioSource>().isPlaying ? " playing" : ""));
         Console.WriteLine("---");
     }
+
+    // A player's character: facing, stamina, weapon models in hand, body model and colour ring.
+    static string Player(Stats s)
+    {
+        var slot = s.GetComponent<ItemSlot>();
+        if (slot == null || slot.inventory == null) return "";
+        var ring = s.GetComponentInChildren<PlayerColor>();
+        return ", facing " + Angle(s.transform.eulerAngles.z) + ", stamina " + Math.Round(s.currentStamina) + ", hands " + Model(slot.rightHand) + "/" + Model(slot.leftHand)
+            + ", body " + Model(s.GetComponentInChildren<BodyPlaceholder>().transform) + ", inventory " + string.Join(" ", slot.inventory.Items.Select(w => w.key))
+            + ", potions " + slot.inventory.potionCount + (ring != null && ring.gameObject.activeInHierarchy ? ", ring" + Colour(ring.GetComponent<Renderer>().material.color) : "");
+    }
+
+    static string Model(Transform hand) => hand.childCount > 0 ? hand.GetChild(0).name : "-";
+
+    static string Angle(float a) => Math.Round((a % 360 + 360) % 360) + "°";
+
+    static string Percent(float f) => Math.Round(f * 100) + "%";
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 

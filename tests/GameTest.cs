@@ -28,6 +28,14 @@ public abstract class GameTest : IDisposable
         return go.AddComponent<T>();
     }
 
+    // The game scene as the host builds it, past the player's invincible first second.
+    protected static Stats StartRun()
+    {
+        GameScene.Build();
+        Engine.Step(63);
+        return PlayerStatus.instance.playerStats[0];
+    }
+
     public virtual void Dispose()
     {
         Engine.Clear();
