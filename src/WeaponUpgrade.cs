@@ -53,7 +53,7 @@ public class WeaponUpgrade : MonoBehaviour {
         }
 
         public string DisplayText () {
-
+            weapon = player.GetComponent<ItemSlot> ().inventory.currentWeapon;
             int cost = weapon.stat.gold;
 
             bool levelCondition = weapon.weaponLevel < FloorManager.instance.FloorNum;
