@@ -25,6 +25,13 @@ public class TitleTests : GameTest
         list = menu.playerList.GetComponent<PlayerList>();
     }
 
+    // The profiles are kept in a static list: leave none behind for the next test.
+    public override void Dispose()
+    {
+        ProfileManager.profiles.Clear();
+        base.Dispose();
+    }
+
     static void Press(int player, string action)
     {
         InputFeed.Press(player, action);
