@@ -15,13 +15,15 @@ namespace UnityEngine
         [Serializable]
         public class Parameter { public string name; public string kind = "Trigger"; public float value; }
 
-        // events: methods sent to the GameObject on entry; after exitTime seconds the state goes on to `next`, if given.
+        // events: methods sent to the GameObject on entry; enable: behaviours on the GameObject (by type name) that the
+        // state's clip switches on; after exitTime seconds the state goes on to `next`, if given.
         [Serializable]
         public class State
         {
             public string name;
             public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
             public List<string> events = new List<string>();
+            public List<string> enable = new List<string>();
             public float exitTime;
             public string next;
         }
@@ -145,6 +147,9 @@ namespace UnityEngine
             stateTime = 0f;
             foreach (var b in live[state.name])
                 b.OnStateEnter(this, default, 0);
+            foreach (var b in GetComponents<Behaviour>())
+                if (state.enable.Contains(b.GetType().Name))
+                    b.enabled = true;
             foreach (var e in state.events)
                 SendMessage(e, SendMessageOptions.DontRequireReceiver);
         }

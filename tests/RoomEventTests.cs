@@ -1,0 +1,247 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Rooms lock, spawn, wait for the kills and open (J11); their triggers and events (J12).
+public class RoomEventTests : GameTest
+{
+    static PlayerControl StartGame()
+    {
+        SceneManager.Register(1, "Game", GameScene.Build);
+        SceneManager.LoadScene(1);
+        Engine.Step(5);
+        return Object.FindObjectOfType<PlayerControl>();
+    }
+
+    static T Event<T>(GameObject holder, params TriggerObject[] triggers) where T : TriggerObject
+    {
+        var t = holder.AddComponent<T>();
+        t.triggers.AddRange(triggers);
+        return t;
+    }
+
+    static GameObject Area(string name, Transform parent, Vector2 at, Vector2 size, bool trigger = true)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = at;
+        var box = go.AddComponent<BoxCollider2D>();
+        box.size = size;
+        box.isTrigger = trigger;
+        return go;
+    }
+
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        var d = expected - actual;
+        Assert.True(Mathf.Abs(d.x) + Mathf.Abs(d.y) + Mathf.Abs(d.z) < 0.01f, expected + " != " + actual);
+    }
+
+    [Fact]
+    public void EnteringARoomLocksItSpawnsEnemiesAndOpensOnceTheyAreDead()
+    {
+        var player = StartGame();
+        var foothold = Object.FindObjectOfType<FootHoldTrigger>();
+        var room = foothold.GetComponentInParent<RoomComponent>();
+        var connected = room.jointOnRoom.Where(j => j.isConnected).ToList();
+        Assert.NotEmpty(connected);
+        Assert.All(connected, j => Assert.False(j.gameObject.activeSelf));
+
+        player.transform.position = foothold.transform.position;
+        Engine.Step(60);
+        Assert.All(connected, j => Assert.True(j.gameObject.activeSelf));
+        var enemies = room.GetComponentsInChildren<Stats>();
+        Assert.Equal(2, enemies.Length);
+        Assert.All(enemies, e => Assert.Equal("skeleton", e.monsterName));
+        var check = room.GetComponentInChildren<CheckEnemyDeathTrigger>();
+        Assert.False(check.triggered);
+
+        var hero = player.GetComponent<Stats>();
+        foreach (var e in enemies)
+            e.ApplyDamage(new AttackData { attacker = hero, attackPosition = hero.transform.position, damage = 1000f, damageMultiplier = 1f });
+        Engine.Step(60 * 5);
+        Assert.True(check.triggered);
+        Assert.All(connected, j => Assert.False(j.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void APlateOpensTheBridgeAndTheChestWhichDropsItsLoot()
+    {
+        var player = StartGame();
+        var room = Make<RoomComponent>("puzzle");
+        room.transform.position = new Vector3(40, 0, 0);
+        var plate = Event<FootHoldTrigger>(Area("plate", room.transform, Vector2.zero, Vector2.one * 2));
+        plate.buttonType = true;
+        var delay = Event<DelayedTrigger>(plate.gameObject, plate);
+        delay.delay = 0.5f;
+        var bridgeHolder = Area("bridge", room.transform, new Vector2(0, 5), new Vector2(2, 4), false);
+        var bridge = Event<BridgeEvent>(bridgeHolder, delay);
+        bridge.bridge = new GameObject("planks");
+        bridge.bridge.transform.SetParent(bridgeHolder.transform, false);
+        bridge.bridge.transform.localEulerAngles = new Vector3(-70, 0, 0);
+        var chest = Area("chest", room.transform, new Vector2(0, 10), new Vector2(3, 3));
+        var box = Event<BoxOpenEvent>(chest, bridge);
+        box.lid = new GameObject("lid");
+        var loot = Event<ItemSpawnEvent>(chest, box);
+        loot.collider = chest.GetComponent<Collider2D>();
+        loot.overrideDropRate = true;
+        loot.goldDropMax = 3; loot.goldDropRate = 1f; loot.potionDropMax = 1; loot.potionDropRate = 1f;
+        loot.WeaopnDropRate = 0f; loot.AccessoryDropRate = 0f;
+        Engine.Step(5);
+        Assert.False(plate.triggered);
+
+        player.transform.position = plate.transform.position;
+        Engine.Step(2);
+        Assert.True(plate.triggered);
+        Assert.False(delay.triggered);
+        player.transform.position = Vector3.zero;
+        Engine.Step(40);
+        Assert.True(delay.triggered);
+        Assert.True(bridge.alreadyHappened);
+        Assert.False(bridge.triggered);
+        Engine.Step(60);
+        Assert.True(bridge.triggered);
+        Assert.False(bridgeHolder.GetComponent<Collider2D>().enabled);
+        Assert.Equal(0f, bridge.bridge.transform.localEulerAngles.x, 2);
+        Engine.Step(60);
+        Assert.True(box.triggered);
+        Engine.Step(60);
+        Near(Quaternion.Euler(-130, 0, 0) * Vector3.up, box.lid.transform.localRotation * Vector3.up);
+        Assert.Equal(3, Object.FindObjectsOfType<Gold>().Count(g => g.gameObject.activeSelf));
+        var potion = room.GetComponentsInChildren<DroppedItem>().Single();
+        Assert.Equal("potion", potion.key);
+    }
+
+    [Fact]
+    public void OrNotDelayedAndDebugTriggersFollowTheirInputs()
+    {
+        var a = Make<TriggerObject>("a");
+        var b = Make<TriggerObject>("b");
+        var or = Event<OrTrigger>(new GameObject("or"), a, b);
+        var not = Event<NotTrigger>(new GameObject("not"), a);
+        not.trigger = b;
+        var delayed = Event<DelayedTrigger>(new GameObject("delayed"), or);
+        delayed.delay = 0.5f;
+        var debug = Event<DebugTrigger>(new GameObject("debug"), a);
+        Input.Press(KeyCode.P);
+        Engine.Step();
+        Assert.False(or.triggered || not.triggered || debug.triggered);
+
+        b.triggered = true;
+        Engine.Step();
+        Assert.True(or.triggered);
+        Assert.False(not.triggered);
+        a.triggered = true;
+        Engine.Step();
+        Assert.False(not.triggered);
+        b.triggered = false;
+        Engine.Step(28);
+        Assert.True(not.triggered && or.triggered && !delayed.triggered);
+        Engine.Step(4);
+        Assert.True(delayed.triggered && !debug.triggered);
+        Input.Press(KeyCode.P);
+        Engine.Step();
+        Assert.True(debug.triggered);
+
+        delayed.Reset();
+        Assert.False(a.triggered || delayed.triggered);
+        Engine.Step();
+        Assert.False(or.triggered);
+    }
+
+    [Fact]
+    public void AHitTriggerTakesAPlayersAttackOnceAndARepeatingOneAgainAfterItsPeriod()
+    {
+        var hit = Make<HitTrigger>();
+        hit.onlyByPlayer = true;
+        var monster = Make<Stats>("monster");
+        var hero = Make<Stats>("hero");
+        hero.gameObject.tag = "Player";
+        monster.enabled = hero.enabled = false;
+        var once = System.Guid.NewGuid();
+        var repeating = System.Guid.NewGuid();
+        Assert.Equal(AttackListener.AttackResultType.Invalid, hit.ValidateAttack(new AttackData { attacker = monster }, once));
+        Assert.Equal(AttackListener.AttackResultType.Valid, hit.ValidateAttack(new AttackData { attacker = hero }, once));
+        Assert.Equal(AttackListener.AttackResultType.Invalid, hit.ValidateAttack(new AttackData { attacker = hero }, repeating));
+
+        hit.Reset();
+        var repeat = new AttackData { attacker = hero, repeat = true, repeatPerSecond = 2f };
+        Assert.Equal(AttackListener.AttackResultType.Valid, hit.ValidateAttack(repeat, repeating));
+        hit.triggered = false;
+        Engine.Step(20);
+        Assert.Equal(AttackListener.AttackResultType.Invalid, hit.ValidateAttack(repeat, repeating));
+        Engine.Step(12);
+        Assert.Equal(AttackListener.AttackResultType.Valid, hit.ValidateAttack(repeat, repeating));
+    }
+
+    [Fact]
+    public void ALimitedLoopFiresOnceMoreThanItsCountAndAnUnlimitedOneKeepsGoing()
+    {
+        var start = Make<TriggerObject>();
+        int Fired() => System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Lever Triggered").Count;
+        LoopEvent Loop(bool limited)
+        {
+            var lever = Make<LeverEvent>();
+            lever.stick = new GameObject("stick");
+            lever.enabled = false;
+            var loop = Event<LoopEvent>(new GameObject("loop"), start);
+            loop.invoked.Add(lever);
+            loop.period = 0.5f;
+            loop.limited = limited;
+            loop.maxCount = 2;
+            return loop;
+        }
+        Loop(true);
+        Engine.Step(5);
+        Assert.Equal(0, Fired());
+        start.triggered = true;
+        Engine.Step();
+        Assert.Equal(1, Fired());
+        Engine.Step(31);
+        Assert.Equal(2, Fired());
+        Engine.Step(120);
+        Assert.Equal(3, Fired());
+
+        Loop(false);
+        Engine.Step(1 + 31 * 4);
+        Assert.Equal(3 + 5, Fired());
+    }
+
+    static RoomComponent Room(string name, Vector3 at)
+    {
+        var room = Make<RoomComponent>(name);
+        room.transform.position = at;
+        return room;
+    }
+
+    static void SecondPlayer()
+    {
+        PlayerStatus.instance.playerStats[1] = PlayerStatus.instance.playerStats[0];
+        PlayerStatus.instance.status[1] = PlayerStatus.CharacterStatus.Active;
+    }
+
+    [Fact]
+    public void RandomSpawnsSpendTheBudgetByPlayerCountAndCapEachTypeAtItsMax()
+    {
+        StartGame();
+        int Spawn(int size)
+        {
+            var room = Room("room", new Vector3(0, 40, 0));
+            var spawner = Event<EnemyRandomSpawnEvent>(Area("area", room.transform, Vector2.zero, Vector2.one * 6));
+            spawner.spawnSize = size;
+            spawner.EnemyCandidates = new[] { Resources.Load<GameObject>("skeleton") };
+            Engine.Step();
+            Assert.True(spawner.triggered);
+            return room.GetComponentsInChildren<Stats>().Length;
+        }
+        // The tutorial floor has skeletons at cost 1, at most 2 per player.
+        Assert.Equal(1, Spawn(1));
+        Assert.Equal(2, Spawn(10));
+        SecondPlayer();
+        Assert.Equal(1.5f, EnemyRandomSpawnEvent.GetPlayerCountMultiplier());
+        // A budget of 1.5 buys a second skeleton; the cap becomes 3.
+        Assert.Equal(2, Spawn(1));
+        Assert.Equal(3, Spawn(10));
+    }
+}
