@@ -164,6 +164,7 @@ public class InteractionTests : GameTest
 
         KarmaManager.instance.AddKarma(KarmaManager.GetKarmaToNextToken());
         Assert.Contains("Take Vitality for one life - More health.", Touch(medal));
+        var another = Object.Instantiate(medal.gameObject, Vector3.one * 20, Quaternion.identity);
         Use();
         Engine.Step(60);
         Assert.True(medal == null);
@@ -171,6 +172,10 @@ public class InteractionTests : GameTest
         Assert.Contains("hp1", PlayerPrefs.GetString("Profiles"));
         Assert.Equal(110, player.GetComponent<Stats>().currentStats.maxHP, 3);
         Assert.Equal("1", InGameHUD.instance.huds[0].medal.text);
+        KarmaManager.instance.AddKarma(KarmaManager.GetKarmaToNextToken());
+        Assert.Contains("You already have Vitality", Touch(another.GetComponent<Medal>()));
+        Use();
+        Assert.Equal(1, KarmaManager.lifeToken);
         ProfileManager.profiles.Clear();
     }
 
