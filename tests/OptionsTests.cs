@@ -57,7 +57,7 @@ public class OptionsTests : GameTest
             Assert.Equal(starts[i], start.text);
             Assert.Equal(fonts[i], start.font.name);
             Assert.Equal(languages[i], PlayerPrefs.GetString("Language"));
-            Assert.Equal(LangDB.dictionary["dialogueUnskippable"], CSVLoader.LoadDictionary<string>("Data/Lang/word_" + languages[i])["dialogueUnskippable"]);
+            Assert.Equal(CSVLoader.LoadDictionary<string>("Data/Lang/word_" + languages[i])["dialogueUnskippable"], LangDB.dictionary["dialogueUnskippable"]);
             Assert.Equal(CSVLoader.LoadDictionary<ItemDesciption>("Data/Lang/itemDic_" + languages[i])["sword"].name, ItemDescriptionDB.dictionary["sword"].name);
             Assert.Equal(CSVLoader.LoadList<Dialogue>("Data/Lang/dialogue_" + languages[i])[0].text, DialogueDB.list[0].text);
         }
