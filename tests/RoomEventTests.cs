@@ -244,4 +244,151 @@ public class RoomEventTests : GameTest
         Assert.Equal(2, Spawn(1));
         Assert.Equal(3, Spawn(10));
     }
+
+    [Fact]
+    public void FixedSpawnsUseTheirPointsOrTheAreaAndABossSwarmReportsItsCount()
+    {
+        StartGame();
+        var room = Room("room", new Vector3(0, 60, 0));
+        var skeleton = Resources.Load<GameObject>("skeleton");
+        var points = Make<EnemySpawnEvent>("points", room.gameObject);
+        points.enemyList.AddRange(new[] { skeleton, skeleton });
+        points.spawnPositions.AddRange(new[] { new Vector2(-2, 61), new Vector2(2, 62) }.Select(p => Area("point", null, p, Vector2.one).transform));
+        var area = Area("area", room.transform, new Vector2(10, 0), new Vector2(2, 2));
+        var inArea = Event<EnemySpawnEvent>(area);
+        inArea.enemyList.AddRange(new[] { skeleton, skeleton, skeleton });
+        inArea.spawnInArea = true;
+        Engine.Step();
+        var spawned = Object.FindObjectsOfType<Stats>().Where(s => s.monsterName == "skeleton").Select(s => s.transform.position).ToList();
+        Assert.Equal(5, spawned.Count);
+        Assert.Equal(new Vector3(-2, 61, 0), spawned[0]);
+        Assert.Equal(new Vector3(2, 62, 0), spawned[1]);
+        Assert.All(spawned.Skip(2), p => Assert.True(Mathf.Abs(p.x - 10) <= 1 && Mathf.Abs(p.y - 60) <= 1, p.ToString()));
+
+        var boss = new GameObject("boss");
+        boss.transform.SetParent(room.transform, false);
+        boss.AddComponent<Animator>().controller = new AnimatorControllerData { parameters = { new AnimatorControllerData.Parameter { name = "spawnedCount", kind = "Int" } } };
+        var swarm = boss.AddComponent<SpawnMonsterInAnimation>();
+        swarm.monsterPrefabs = new System.Collections.Generic.List<GameObject> { skeleton };
+        swarm.monsterCount = new System.Collections.Generic.List<int> { 3 };
+        swarm.spawnPosition = Area("circle", boss.transform, Vector2.zero, Vector2.one).AddComponent<CircleCollider2D>();
+        swarm.spawnPosition.radius = 3f;
+        Engine.Step();
+        swarm.SpawnMonsterSwarm(-1);
+        var minions = boss.transform.parent.GetComponentsInChildren<Stats>();
+        Assert.Equal(3, minions.Length);
+        Engine.Step(20);
+        Assert.Equal(8f, boss.GetComponent<Animator>().GetFloat("spawnedCount"));
+        Object.Destroy(minions[0].gameObject);
+        Engine.Step(20);
+        Assert.Equal(5f, boss.GetComponent<Animator>().GetFloat("spawnedCount"));
+    }
+
+    static GameObject Part(string name, Vector3 local, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.transform.localPosition = local;
+        go.SetActive(active);
+        return go;
+    }
+
+    [Fact]
+    public void TrapsWallsZoneDoorsAndBridgesMoveAsTheirEventsSay()
+    {
+        var on = Make<TriggerObject>();
+        on.triggered = true;
+        SpikeTrapEvent Spikes(SpikeTrapEvent.EventType type)
+        {
+            var trap = Event<SpikeTrapEvent>(new GameObject(type.ToString()), on);
+            trap.eventType = type;
+            trap.spike = Part("spike", Vector3.forward);
+            trap.attackTrigger = Part("hurt", Vector3.zero, false);
+            return trap;
+        }
+        var poke = Spikes(SpikeTrapEvent.EventType.Poke);
+        var up = Spikes(SpikeTrapEvent.EventType.Up);
+        var wall = Event<ShowUpEvent>(Area("wall", null, Vector2.zero, Vector2.one, false), on);
+        wall.objectToShow = Part("stones", new Vector3(0, 0, 4.1f), false);
+        wall.GetComponent<Collider2D>().enabled = false;
+        var shake = Event<ShakeEvent>(Part("shake", Vector3.zero), on);
+        var room = Room("room", Vector3.zero);
+        var vase = Event<ObjBreak>(Area("vase", room.transform, Vector2.zero, Vector2.one, false), on);
+        vase.brokenObject = Part("shards", Vector3.zero);
+        Part("whole", Vector3.zero).transform.SetParent(vase.transform);
+        var door = Make<ZoneDoor>();
+        door.zoneIndex = 2;
+        door.gameObject.SetActive(false);
+        var levers = new[] { Make<ZoneOpenEvent>(), Make<ZoneOpenEvent>() };
+        foreach (var lever in levers)
+        {
+            lever.zoneIndex = 2;
+            lever.triggers.Add(on);
+        }
+        var bridge = Event<BridgeEvent>(Area("bridge", null, new Vector2(0, -20), new Vector2(4, 2), false), on);
+        bridge.GetComponent<Collider2D>().enabled = false;
+        bridge.reverse = true;
+        bridge.bridge = Part("planks", Vector3.zero);
+        var walker = Area("walker", null, new Vector2(0, -19.5f), Vector2.one * 0.5f, false);
+        walker.layer = 10;
+
+        Engine.Step();
+        Assert.True(poke.attackTrigger.activeSelf && up.attackTrigger.activeSelf && wall.objectToShow.activeSelf);
+        Assert.True(wall.triggered && bridge.triggered && bridge.GetComponent<Collider2D>().enabled);
+        Assert.Single(levers, l => l.gameObject.activeSelf);
+        Assert.True(door.gameObject.activeSelf);
+        Engine.Step();
+        Assert.Equal("shards(Clone)", room.transform.GetChild(1).name);
+        Assert.False(vase.transform.GetChild(0).gameObject.activeSelf || vase.GetComponent<Collider2D>().enabled);
+        Engine.Step(10);
+        Assert.True(walker.transform.position.y > -19.4f);
+        Engine.Step(55);
+        Assert.False(poke.attackTrigger.activeSelf || poke.triggered);
+        Assert.True(up.triggered && up.attackTrigger.activeSelf);
+        Assert.Equal(Vector3.zero, up.spike.transform.localPosition);
+        Assert.Equal(0f, wall.objectToShow.transform.localPosition.z);
+        Engine.Step(60);
+        Assert.True(poke.triggered && shake.triggered && !door.gameObject.activeSelf);
+        Assert.Equal(Vector3.forward, poke.spike.transform.localPosition);
+        Assert.Equal(Vector3.zero, shake.transform.localPosition);
+
+        up.Reset();
+        Engine.Step(61);
+        Assert.False(up.triggered || up.attackTrigger.activeSelf || on.triggered);
+        Assert.Equal(Vector3.forward, up.spike.transform.localPosition);
+        Assert.Equal(SpikeTrapEvent.EventType.Up, up.eventType);
+    }
+
+    [Fact]
+    public void APlayerSeesPromptsPressesPlatesAndIsFollowedOrMoved()
+    {
+        var player = StartGame();
+        var info = Object.FindObjectOfType<DDDUI.InGameHUD>().infos[player.playerInput];
+        var sign = Area("sign", null, new Vector2(0, 80), Vector2.one * 2);
+        Event<TutorialText>(sign).textToShow = "doorInto";
+        var step = Event<FootHoldTrigger>(sign);
+        var plate = Event<PlateButtonEvent2>(sign);
+        var button = plate.button = Part("button", Vector3.zero);
+        var once = Event<PlateButtonEvent>(Part("once", Vector3.zero), step);
+        once.button = Part("button", Vector3.zero);
+        var marker = Event<PositionSnapEvent>(Part("marker", Vector3.forward), step);
+        marker.target = player.transform;
+
+        player.transform.position = sign.transform.position;
+        Engine.Step(70);
+        Assert.EndsWith("Go through the door", info.text.text);
+        Assert.True(step.triggered && plate.triggered && once.triggered);
+        Assert.Equal(Vector3.forward, button.transform.localPosition);
+        Assert.Equal(Vector3.forward, once.button.transform.localPosition);
+        player.transform.position += Vector3.right * 5;
+        Engine.Step(70);
+        Assert.Equal(new Vector3(5, 80, 1), marker.transform.position);
+        Assert.False(info.gameObject.activeSelf || step.triggered || plate.triggered);
+        Assert.True(once.triggered);
+        Assert.Equal(Vector3.zero, button.transform.localPosition);
+
+        var move = Event<MovePlayerEvent>(new GameObject("move"));
+        move.col = Area("arena", null, new Vector2(0, -50), Vector2.one * 4).GetComponent<BoxCollider2D>();
+        Engine.Step();
+        Assert.Contains(move.col, Physics2D.OverlapPointAll(player.transform.position));
+    }
 }
