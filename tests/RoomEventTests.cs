@@ -32,12 +32,6 @@ public class RoomEventTests : GameTest
         return go;
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        var d = expected - actual;
-        Assert.True(Mathf.Abs(d.x) + Mathf.Abs(d.y) + Mathf.Abs(d.z) < 0.01f, expected + " != " + actual);
-    }
-
     [Fact]
     public void EnteringARoomLocksItSpawnsEnemiesAndOpensOnceTheyAreDead()
     {
@@ -87,19 +81,16 @@ public class RoomEventTests : GameTest
         loot.collider = chest.GetComponent<Collider2D>();
         loot.overrideDropRate = true;
         loot.goldDropMax = 3; loot.goldDropRate = 1f; loot.potionDropMax = 1; loot.potionDropRate = 1f;
-        loot.WeaopnDropRate = 0f; loot.AccessoryDropRate = 0f;
+        loot.WeaopnDropRate = loot.AccessoryDropRate = 1f;
         Engine.Step(5);
         Assert.False(plate.triggered);
 
         player.transform.position = plate.transform.position;
         Engine.Step(2);
-        Assert.True(plate.triggered);
-        Assert.False(delay.triggered);
+        Assert.True(plate.triggered && !delay.triggered);
         player.transform.position = Vector3.zero;
         Engine.Step(40);
-        Assert.True(delay.triggered);
-        Assert.True(bridge.alreadyHappened);
-        Assert.False(bridge.triggered);
+        Assert.True(delay.triggered && bridge.alreadyHappened && !bridge.triggered);
         Engine.Step(60);
         Assert.True(bridge.triggered);
         Assert.False(bridgeHolder.GetComponent<Collider2D>().enabled);
@@ -107,10 +98,14 @@ public class RoomEventTests : GameTest
         Engine.Step(60);
         Assert.True(box.triggered);
         Engine.Step(60);
-        Near(Quaternion.Euler(-130, 0, 0) * Vector3.up, box.lid.transform.localRotation * Vector3.up);
+        var lid = box.lid.transform.localRotation * Vector3.up - Quaternion.Euler(-130, 0, 0) * Vector3.up;
+        Assert.True(Mathf.Abs(lid.y) + Mathf.Abs(lid.z) < 0.01f);
         Assert.Equal(3, Object.FindObjectsOfType<Gold>().Count(g => g.gameObject.activeSelf));
-        var potion = room.GetComponentsInChildren<DroppedItem>().Single();
-        Assert.Equal("potion", potion.key);
+        var items = room.GetComponentsInChildren<DroppedItem>().Select(d => d.key).ToList();
+        Assert.Equal(3, items.Count);
+        Assert.Contains("potion", items);
+        Assert.Single(items, WeaponDB.dictionary.ContainsKey);
+        Assert.Single(items, AccessoryDB.dictionary.ContainsKey);
     }
 
     [Fact]
@@ -390,5 +385,67 @@ public class RoomEventTests : GameTest
         move.col = Area("arena", null, new Vector2(0, -50), Vector2.one * 4).GetComponent<BoxCollider2D>();
         Engine.Step();
         Assert.Contains(move.col, Physics2D.OverlapPointAll(player.transform.position));
+    }
+
+    [Fact]
+    public void EventsShootExplodeDropLootWakeStatuesAndDimTheLightsButTheNearest()
+    {
+        StartGame();
+        var on = Make<TriggerObject>();
+        on.triggered = true;
+        var turret = Make<Stats>("turret");
+        turret.monsterName = "skeleton";
+        var shooter = Event<ProjectileSpawnEvent>(new GameObject("shooter"), on);
+        shooter.spawner = Make<ProjectileSpawner>("spawner", turret.gameObject);
+        shooter.projectileName = "slash";
+        var trap = Event<ExplodeTrapEvent>(Part("trap", new Vector3(3, 3, 0)), on);
+        var statue = Event<ActivateGargoyleEvent>(new GameObject("statue"), on);
+        var anim = Make<Animator>("body", statue.gameObject);
+        anim.controller = new AnimatorControllerData { parameters = { new AnimatorControllerData.Parameter { name = "active", kind = "Bool" }, new AnimatorControllerData.Parameter { name = "speed", kind = "Float" } } };
+        statue.speed = 2f;
+        var scene = Event<CutsceneBoolEvent>(new GameObject("scene"), on);
+        scene.cutscene = anim;
+        scene.boolName = "active";
+        Event<BossKillAchievementEvent>(new GameObject("boss"), on).key = "lichkill";
+        var chest = Area("chest", null, new Vector2(60, 0), Vector2.one * 4);
+        var loot = Event<ItemSpawnEvent>(chest, on);
+        loot.collider = chest.GetComponent<Collider2D>();
+        var gift = Event<SpecificItemSpawnEvent>(chest, on);
+        gift.collider = loot.collider;
+        gift.toSpawn = "dagger";
+        var lights = new[] { Make<AdjustableLight>("near"), Make<AdjustableLight>("far") };
+        foreach (var torch in lights)
+        {
+            Make<Light>("light", torch.gameObject).intensity = 4f;
+            Make<ParticleSystem>("fire", torch.gameObject);
+        }
+        lights[1].transform.position = Vector3.up * 30;
+        var final = Event<FinalBattleEvent>(new GameObject("final"), on);
+        final.lights = lights;
+        var target = Make<TriggerObject>("target");
+        var other = Event<TriggerOtherEvent>(new GameObject("other"), on);
+        other.otherTrigger = target;
+        Event<ResetEvent>(new GameObject("reset"), target).toReset = new TriggerObject[] { other };
+
+        Engine.Step();
+        var shots = Object.FindObjectsOfType<ProjectileAttackListener>();
+        Assert.Single(shots, p => p.name.StartsWith("slash"));
+        Assert.Equal(trap.transform.position, shots.Single(p => p.name.StartsWith("kaboom")).transform.position);
+        Assert.True(anim.GetBool("active") && anim.GetFloat("speed") == 2f);
+        Steamworks.SteamUserStats.GetAchievement("lichkill", out bool achieved);
+        Assert.True(achieved);
+        Assert.False(on.triggered || target.triggered || other.alreadyHappened);
+        Engine.Step(119);
+        var rig = Object.FindObjectOfType<CameraFollowPlayer>().transform.position;
+        lights[0].transform.position = rig + Vector3.right * 5.5f;
+        Engine.Step(60);
+        Assert.Equal(2.2f, lights[0].GetComponentInChildren<Light>().intensity, 2);
+        Assert.Equal(0f, lights[1].GetComponentInChildren<Light>().intensity);
+
+        // From a seeded Random: gold and potions by their default rates per player, no weapon at one in two, no accessory at one in five.
+        int Dropped<T>() where T : Component => Object.FindObjectsOfType<T>().Count(d => d.transform.position.x > 50);
+        Assert.Equal(31, Dropped<Gold>());
+        Assert.Equal(3, Dropped<DroppedItem>());
+        Assert.Single(Object.FindObjectsOfType<DroppedItem>(), d => d.key == "dagger" && d.transform.position.x > 50);
     }
 }
