@@ -38,6 +38,7 @@ public class UnlockDoorTrigger : TriggerObject {
         ItemSlot itemSlot = control.GetComponent<ItemSlot>();
         itemSlot.inventory.Items.Remove("key");
         itemSlot.ToNextItem();
+        itemSlot.EquipWeapon();
         triggered = true;
     }
 }

@@ -191,10 +191,15 @@ public class InteractionTests : GameTest
 
         Touch(Item("key"));
         Use();
+        InputFeed.Press(0, "NextItem");
+        Engine.Step(30);
+        Assert.Equal("key", slot.rightHand.GetChild(0).name);
         Assert.Contains("Open the door with the key", Touch(locked));
         Use();
         Assert.DoesNotContain(slot.inventory.Items, i => i.key == "key");
         Engine.Step(200);
+        Assert.Equal("sword", slot.rightHand.GetChild(0).name);
+        Assert.Equal(MonsterDB.dictionary["sword0"].damage, player.GetComponent<Stats>().currentStats.damage);
         Assert.False(keyDoor.gameObject.activeSelf);
 
         var door = Find<DoorFrom>();
