@@ -103,6 +103,8 @@ static class Program
                 + ", accessory " + (hud.accessory.sprite != null ? hud.accessory.sprite.name : "none") + ", medals " + (hud.medal.gameObject.activeSelf ? hud.medal.text : "0"));
         foreach (var ring in Object.FindObjectsOfType<ItemRing>())
             Console.WriteLine("item ring of " + ring.target.name + " turned " + Angle(ring.transform.GetChild(1).eulerAngles.z) + ", " + ring.GetComponentsInChildren<ItemRingComponent>().Length + " items");
+        foreach (var result in Object.FindObjectsOfType<GameResult>())
+            Console.WriteLine("result stages: " + string.Join(", ", result.stageIcons.Select(i => i.transform.childCount > 0 ? "cross" : i.color.Equals(Color.white) ? i.sprite.name : "-")));
         foreach (var meter in Object.FindObjectsOfType<KarmaMeter>())
             Console.WriteLine("karma meter filled " + Percent(meter.mask.sizeDelta.y / 60f) + ", life tokens " + KarmaManager.lifeToken);
         if (FloorManager.instance != null)
