@@ -43,6 +43,7 @@ public class FloorManager : MonoBehaviour {
             if (players[i] != null)
                 players[i].transform.position = spawner.spawnPositions[i].position;
         }
+        FindObjectOfType<CameraFollowPlayer>().SetCameraPosition();
     }
 
     // Called on Continue, after the state saved on entering this floor is loaded back:
@@ -56,6 +57,7 @@ public class FloorManager : MonoBehaviour {
         }
         RebuildDungeon();
         FindObjectOfType<PlayerSpawner>().SpawnCharacters();
+        FindObjectOfType<CameraFollowPlayer>().SetCameraPosition();
     }
 
     private void RebuildDungeon() {

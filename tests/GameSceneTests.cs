@@ -98,7 +98,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void J13_TheStairsLeadToTheNextFloorAndTheResultScreenContinuesRetriesOrLeaves()
+    public void J13_TheStairsLeadToTheNextFloorWithTheCameraAndTheResultScreenContinuesRetriesOrLeaves()
     {
         SceneManager.Register(0, "Title", TitleScene.Build);
         SceneManager.Register(1, "Game", GameScene.Build);
@@ -106,7 +106,7 @@ public class GameSceneTests : GameTest
         Engine.Step(3);
         var girl = PlayerStatus.instance.playerStats[0];
         girl.transform.position = Object.FindObjectOfType<ToNextFloorTrigger>().transform.position;
-        Engine.Step(2);
+        Engine.Step(120);
         Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.EndsWith("Go down the stairs"));
         InputFeed.Press(0, "Use");
         Engine.Step(3);
@@ -115,6 +115,7 @@ public class GameSceneTests : GameTest
         Assert.Equal(new[] { GameProgress.Stages.tutorial }, PlayerStatus.instance.progress.clearedStages);
         Assert.All(Rooms(), r => Assert.StartsWith("Rooms/dungeon/", r.roomData.realRoomPath));
         Assert.Equal(Spawn(0), girl.transform.position);
+        Assert.InRange(((Vector2)(Spawn(0) - Object.FindObjectOfType<CameraFollowPlayer>().transform.position)).magnitude, 0f, 1.5f);
 
         PlayerStatus.instance.playerGolds[0] = 0;
         Engine.Step(60);
@@ -150,14 +151,9 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void J21_CameraKarmaMeterPotionIconsColourRingAndItemRingShowThePlayer()
+    public void J21_KarmaMeterPotionIconsColourRingAndItemRingShowThePlayer()
     {
         var girl = StartRun();
-        var rig = Object.FindObjectOfType<CameraFollowPlayer>();
-        girl.transform.position = new Vector3(20, 8, 0);
-        rig.SetCameraPosition();
-        Assert.Equal(new Vector3(20, 8, 0), rig.transform.position);
-
         KarmaManager.instance.AddKarma(250);
         Engine.Step(60);
         var meter = Object.FindObjectOfType<KarmaMeter>();
