@@ -2,7 +2,6 @@ using System.Linq;
 using DDDUI;
 using Rewired;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Touching what the rooms hold and pressing Use: pick-ups, the shop, the upgrade station, medals, doors and gold.
@@ -11,19 +10,16 @@ public class InteractionTests : GameTest
     PlayerControl player;
     ItemSlot slot;
 
-    void StartRun(int floor = 0)
+    void StartRunOnFloor(int floor)
     {
         ProfileManager.profiles.Clear();
-        SceneManager.Register(1, "Game", GameScene.Build);
-        SceneManager.LoadScene(1);
-        Engine.Step(10);
+        player = StartRun().GetComponent<PlayerControl>();
+        slot = player.GetComponent<ItemSlot>();
         for (int i = 0; i < floor; i++)
         {
             FloorManager.instance.ToNextFloor();
             Engine.Step(2);
         }
-        player = Object.FindObjectOfType<PlayerControl>();
-        slot = player.GetComponent<ItemSlot>();
     }
 
     static T Find<T>(System.Func<T, bool> which = null) where T : Component
@@ -57,7 +53,7 @@ public class InteractionTests : GameTest
     [Fact]
     public void TheStartRoomsWeaponAndPotionArePickedUpAndGoldNearThePlayerIsCounted()
     {
-        StartRun();
+        StartRunOnFloor(0);
         var dagger = Item("dagger");
         Assert.Contains("Take Daggers", Touch(dagger));
         Assert.Equal(Camera.main.GetCanvasPosition(dagger.transform.position), ((RectTransform)InGameHUD.instance.infos[0].transform).anchoredPosition);
@@ -80,7 +76,7 @@ public class InteractionTests : GameTest
     [Fact]
     public void AFullInventoryDropsTheFormerWeaponAnAccessoryReplacesTheFormerOneAndPotionsStopAtThree()
     {
-        StartRun();
+        StartRunOnFloor(0);
         Touch(Item("dagger"));
         Use();
         var hammer = ItemSpawner.instance.GetItem("hammer", 1);
@@ -119,7 +115,7 @@ public class InteractionTests : GameTest
     [Fact]
     public void TheShopSellsOnlyForEnoughGoldAndTheStationUpgradesOnlyWhenFloorAndGoldAllow()
     {
-        StartRun(1);
+        StartRunOnFloor(1);
         var hammer = Item("hammer");
         gold = 49;
         Assert.Contains("Hammer +1: 50 gold (not enough gold)", Touch(hammer));
@@ -156,7 +152,7 @@ public class InteractionTests : GameTest
     [Fact]
     public void AMedalCostsALifeTokenAndSavesItsSkillToTheProfile()
     {
-        StartRun(1);
+        StartRunOnFloor(1);
         var medal = Find<Medal>();
         Assert.Contains("Vitality: no life left to pay", Touch(medal));
         Use();
@@ -182,7 +178,7 @@ public class InteractionTests : GameTest
     [Fact]
     public void TheKeyDoorOpensOnlyWithTheKeyAndADoorMovesThePlayerThrough()
     {
-        StartRun(1);
+        StartRunOnFloor(1);
         var keyDoor = Find<KeyDoorOpenEvent>();
         var locked = keyDoor.GetComponentInChildren<UnlockDoorTrigger>();
         Assert.Equal("The door is locked. Find a key.", Touch(locked));
