@@ -101,6 +101,10 @@ static class Program
             Console.WriteLine("hud " + hud.name + ": colour" + Colour(hud.playerColor.color) + ", HP bar " + Percent(hud.HPBar.transform.localScale.x)
                 + ", potions " + hud.potions.GetComponentsInChildren<Image>().Count(i => i.color.Equals(Color.white)) + "/3"
                 + ", accessory " + (hud.accessory.sprite != null ? hud.accessory.sprite.name : "none") + ", medals " + (hud.medal.gameObject.activeSelf ? hud.medal.text : "0"));
+        foreach (var bar in Object.FindObjectsOfType<HPBar>())
+            Console.WriteLine("HP bar at " + At(((RectTransform)bar.transform).anchoredPosition) + " " + Percent(bar.bar.localScale.x));
+        foreach (var bar in Object.FindObjectsOfType<StaminaBar>())
+            Console.WriteLine("stamina bar at " + At(((RectTransform)bar.transform).anchoredPosition) + " " + Percent(bar.bar.localScale.x));
         foreach (var ring in Object.FindObjectsOfType<ItemRing>())
             Console.WriteLine("item ring of " + ring.target.name + " turned " + Angle(ring.transform.GetChild(1).eulerAngles.z) + ", " + ring.GetComponentsInChildren<ItemRingComponent>().Length + " items");
         foreach (var result in Object.FindObjectsOfType<GameResult>())
