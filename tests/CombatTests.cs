@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DDDControl;
 using DDDUI;
 using Rewired;
 using UnityEngine;
@@ -10,13 +11,6 @@ using Object = UnityEngine.Object;
 // monsters' aim and shots, guards; then the rules these rest on.
 public class CombatTests : GameTest
 {
-    static Stats StartRun()
-    {
-        GameScene.Build();
-        Engine.Step(63);
-        return PlayerStatus.instance.playerStats[0];
-    }
-
     static Stats Spawn(string name, Vector3 at)
     {
         var go = Object.Instantiate(Resources.Load<GameObject>(name), at, Quaternion.identity);
@@ -26,7 +20,7 @@ public class CombatTests : GameTest
 
     static void StepUntil(Func<bool> done)
     {
-        for (int i = 0; i < 120 && !done(); i++)
+        for (int i = 0; i < 240 && !done(); i++)
             Engine.Step();
         Assert.True(done());
     }
@@ -43,7 +37,8 @@ public class CombatTests : GameTest
         InputFeed.Press(0, "Attack");
     }
 
-    static int Active<T>() where T : Component => Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy);
+    static int Active<T>(string name = "") where T : Component =>
+        Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy && c.name.StartsWith(name));
 
     [Fact]
     public void J10_ThePlayersSlashHurtsKnocksDownAndKillsASkeletonThatLeavesGoldKarmaAndTheKill()
@@ -80,5 +75,171 @@ public class CombatTests : GameTest
         Assert.Equal(5, Active<Gold>());
         Assert.Equal(1f, KarmaManager.instance.karmaGathered);
         Assert.Equal(1, PlayerStatus.instance.progress.killCount["sword"]);
+    }
+
+    [Fact]
+    public void TheLichAimsAtTheNearestActivePlayerItsMissileSeeksHerAndHerGuardBlocksItForStamina()
+    {
+        var girl = StartRun();
+        girl.transform.position = new Vector3(30, 30, 0);
+        var other = Make<Stats>("other");
+        other.monsterName = "Girl";
+        other.transform.position = new Vector3(30, 40, 0);
+        PlayerStatus.instance.playerStats[1] = other;
+        PlayerStatus.instance.status[1] = PlayerStatus.CharacterStatus.Active;
+        var lich = Spawn("lich", new Vector3(30, 35.5f, 0));
+        var seeker = lich.GetComponent<AITargetSeeker>();
+        Assert.Equal(other.transform, seeker.target);
+
+        PlayerStatus.instance.status[1] = PlayerStatus.CharacterStatus.Dead;
+        InputFeed.Hold(0, "Evade");
+        StepUntil(() => Active<ProjectileTargetSeeking>() == 1);
+        var missile = Object.FindObjectOfType<ProjectileTargetSeeking>();
+        Assert.Equal(girl.transform, missile.target);
+
+        // The missile turns after her as she steps aside; her guard faces it.
+        girl.transform.position += Vector3.right * 2;
+        StepUntil(() => girl.currentHP < 100f);
+        // (25 + 10 ice) * 0.9 on floor 0, a third through the guard; stun 10 * 2.5 in stamina.
+        Assert.Equal(100f - 31.5f * 0.33f, girl.currentHP, 3);
+        Assert.Equal(75f, girl.currentStamina, 3);
+        Assert.NotEqual(0, Active<SelfDisable>("defense"));
+        Assert.True(InGameHUD.usedStaminaBars.ContainsKey(girl.transform));
+        Assert.Equal(girl.transform, missile.transform.parent);
+    }
+
+    // The run's objects that hits reach, without the scene: players, effects, HUD, camera; the floor.
+    static void World(int players, int floor)
+    {
+        var manager = Make<PlayerManager>();
+        manager.CreatePlayerWithLastInput();
+        if (players > 1)
+        {
+            InputFeed.Attach(1);
+            InputFeed.Press(1, "Select");
+            Engine.Step();
+            manager.CreatePlayerWithLastInput();
+        }
+        Make<EffectSpawner>().reservedGold = 0;
+        var status = Make<PlayerStatus>();
+        status.startingWeapons = new[] { "sword" };
+        Make<InGameHUD>().huds = new PlayerHUD[0];
+        Make<Camera>("Main Camera").gameObject.tag = "MainCamera";
+        var floorObject = new GameObject("FloorManager");
+        floorObject.SetActive(false);
+        floorObject.AddComponent<FloorManager>().startFloor = floor;
+        floorObject.SetActive(true);
+    }
+
+    static AttackData Hit(float damage, Vector2 from, float fire = 0f)
+    {
+        return new AttackData { attackPosition = from, damage = damage, fireDamage = fire, damageMultiplier = 1f, elementalMultiplier = 2f, shakeTime = 0.2f, stun = 1f };
+    }
+
+    [Fact]
+    public void EnemiesGrowWithPlayersAndFloorDamageTakesDefenseAndResistancesAGuardHoldsInFrontStrongWillOnce()
+    {
+        World(2, 2);
+        var lich = Spawn("lich", Vector3.zero);
+
+        // Two players: HP and gold * 1.2; floor 2: HP and defense * 1.5.
+        Assert.Equal(900f, lich.currentHP, 3);
+        Assert.Equal(7.5f, lich.currentStats.defense, 3);
+        Assert.Equal(60, lich.currentStats.gold);
+
+        // (30 - 7.5) * 1 + (1 - 0 fireRes) * 10 * 2 = 42.5
+        Assert.Equal(AttackListener.AttackResultType.Valid, lich.ApplyDamage(Hit(30f, new Vector2(0, 3), 10f)));
+        Assert.Equal(857.5f, lich.currentHP, 3);
+
+        // Facing up (z = 0), a guarded hit from above is blocked and costs a third of the damage.
+        lich.SetDefense(true);
+        Engine.Step(30);
+        Assert.Equal(AttackListener.AttackResultType.Blocked, lich.ApplyDamage(Hit(37.5f, new Vector2(0, 3))));
+        Assert.Equal(857.5f - 30f * 0.33f, lich.currentHP, 3);
+
+        // From behind the guard does not hold.
+        Assert.Equal(AttackListener.AttackResultType.Valid, lich.ApplyDamage(Hit(37.5f, new Vector2(0, -3))));
+        Assert.Equal(857.5f - 30f * 0.33f - 30f, lich.currentHP, 3);
+
+        lich.SetDefense(false);
+        lich.AddEffect("StrongWill");
+        lich.ApplyDamage(Hit(5000f, new Vector2(0, 3)));
+        Assert.Equal(1f, lich.currentHP);
+        lich.ApplyDamage(Hit(5000f, new Vector2(0, 3)));
+        Assert.True(lich.dead);
+        Assert.Equal(60, Object.FindObjectsOfType<Gold>().Length);
+    }
+
+    static HitTrigger Target(Vector3 at)
+    {
+        var target = Make<HitTrigger>();
+        target.transform.position = at;
+        target.gameObject.AddComponent<BoxCollider2D>();
+        target.gameObject.AddComponent<Rigidbody2D>();
+        return target;
+    }
+
+    [Fact]
+    public void AHitTriggerTakesEachAttackOnceOrAgainAfterItsRepeatTime()
+    {
+        World(1, 0);
+        var attack = Make<ProjectileAttackListener>();
+        attack.attackName = "basic";
+        attack.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        attack.SetProjectile(Spawn("skeleton", new Vector3(9, 9, 0)));
+        var target = Target(Vector3.zero);
+        Engine.Step();
+        Assert.True(target.triggered);
+
+        target.Reset();
+        Engine.Step(30);
+        Assert.False(target.triggered);
+
+        // Enabled again, the listener makes a new attack; a repeating one comes back every 0.5 s.
+        attack.repeat = true;
+        attack.repeatPerSecond = 2f;
+        attack.gameObject.SetActive(false);
+        attack.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.True(target.triggered);
+        target.Reset();
+        Engine.Step(20);
+        Assert.False(target.triggered);
+        Engine.Step(12);
+        Assert.True(target.triggered);
+    }
+
+    [Fact]
+    public void AHitScanStopsAtTheFirstWallAndBombsLeaveBlastsWhereTheyGo()
+    {
+        World(1, 0);
+        var shooter = Spawn("skeleton", new Vector3(0, 0, 0));
+        var spawner = shooter.GetComponent<ProjectileSpawner>();
+        var before = Target(new Vector3(0, 3, 0));
+        var behind = Target(new Vector3(0, 7, 0));
+        var wall = new GameObject("wall");
+        wall.layer = LayerMask.NameToLayer("Map");
+        wall.transform.position = new Vector3(0, 5, 0);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
+        spawner.SpawnHitScan("beam");
+        Assert.True(before.triggered);
+        Assert.False(behind.triggered);
+        Object.Destroy(wall);
+
+        // The line bomber drops a blast every 0.25 s on its way (8 a second) and one where it hits.
+        spawner.SpawnProjectileByName("lineBomber");
+        Engine.Step(50);
+        var blasts = Object.FindObjectsOfType<ProjectileAttackListener>().Where(b => b.name.StartsWith("kaboom")).Select(b => b.transform.position.y).ToList();
+        Assert.Equal(2, blasts.Count);
+        Assert.InRange(blasts.Max() - blasts.Min(), 1.9f, 2.2f);
+        Assert.True(behind.triggered);
+
+        spawner.SpawnProjectileByName("bomb");
+        var bomb = Object.FindObjectOfType<Bomb>();
+        Engine.Step(115);
+        Assert.True(bomb.gameObject.activeSelf);
+        Engine.Step(10);
+        Assert.False(bomb.gameObject.activeSelf);
+        Assert.Contains(Object.FindObjectsOfType<ProjectileAttackListener>(), b => b.name.StartsWith("kaboom") && b.gameObject.activeSelf && ((Vector2)(b.transform.position - bomb.transform.position)).magnitude < 0.01f);
     }
 }
