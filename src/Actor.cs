@@ -54,13 +54,14 @@ public class Actor : MonoBehaviour, IHittable
 
     // While the "walking" bool is on, the body goes where direction points at speed times the
     // stick; it never slows down a faster move (a roll, a knockback) and stops when walking ends.
+    // A walk's own velocity may come back a rounding above speed, hence the margin.
     void FixedUpdate()
     {
         if (body == null || anim == null || (stats != null && stats.dead))
             return;
 
         bool walking = anim.GetBool("walking");
-        bool free = Time.time >= busyUntil && body.velocity.magnitude <= speed;
+        bool free = Time.time >= busyUntil && body.velocity.magnitude <= speed + 0.01f;
         if (walking && free && direction.magnitude > 0f)
         {
             SetDirection();
