@@ -69,11 +69,14 @@ public class CombatTests : GameTest
         Engine.Step(2);
         Assert.False(skeleton.GetComponent<Actor>().anim.GetBool("walking"));
 
+        // Its soul (1) brings the karma to one player's first threshold, 200; the next is 300.
+        KarmaManager.instance.AddKarma(199f);
         Engine.Step(30);
         Slash(girl, skeleton);
         StepUntil(() => skeleton.dead);
         Assert.Equal(5, Active<Gold>());
-        Assert.Equal(1f, KarmaManager.instance.karmaGathered);
+        Assert.Equal(1, KarmaManager.lifeToken);
+        Assert.Equal(300f, KarmaManager.GetKarmaToNextToken());
         Assert.Equal(1, PlayerStatus.instance.progress.killCount["sword"]);
     }
 
