@@ -51,6 +51,7 @@ public class CombatTests : GameTest
         Slash(girl, skeleton);
         StepUntil(() => skeleton.currentHP < 60f);
         Assert.Equal(42f, skeleton.currentHP);
+        // Both stop for the hit; the row's knockBack 3 pushes the skeleton; its HP bar follows it.
         Assert.Equal(0f, skeleton.GetComponent<Actor>().anim.speed);
         Assert.Equal(0f, girl.GetComponent<Actor>().anim.speed);
         Assert.Equal(3f, body.velocity.magnitude, 3);
@@ -65,6 +66,7 @@ public class CombatTests : GameTest
             Slash(girl, skeleton);
             StepUntil(() => skeleton.currentHP < 60f - 18f * hits + 1);
         }
+        // The third slash's stun, 45 less what wore off, passes 30: the skeleton is down.
         Assert.Equal(0f, skeleton.currentStun);
         Engine.Step(2);
         Assert.False(skeleton.GetComponent<Actor>().anim.GetBool("walking"));
