@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 static class Program
 {
     const string Usage = "commands: press|hold|release P Action, axis P x y, attach N, detach N, key KeyCode, "
-        + "focus true|false, frames N, wait S, screen, # comment (P is 0..3 or sys)";
+        + "focus true|false, frames N, wait S, seed N, screen, # comment (P is 0..3 or sys)";
 
     // Arguments: [scene index] [--data <dir>]
     static void Main(string[] args)
@@ -61,6 +61,7 @@ static class Program
             case "focus": Engine.ApplicationFocus(bool.Parse(w[1])); break;
             case "frames": Frames(int.Parse(w[1])); break;
             case "wait": Frames((int)Math.Round(Number(w[1]) * 60)); break;
+            case "seed": UnityEngine.Random.InitState(int.Parse(w[1])); break;
             case "screen": Screen(); break;
             default: throw new FormatException();
         }
