@@ -12,16 +12,6 @@ using static CutsceneElement.Action;
 // typing jumps over tags, the dialogue is picked by key.
 public class CutsceneTests : GameTest
 {
-    static void StartGame()
-    {
-        SceneManager.Register(0, "Title", TitleScene.Build);
-        SceneManager.Register(1, "Game", GameScene.Build);
-        SceneManager.LoadScene(1);
-        Engine.Step(30);
-        if (InGameLanguage.lang != "En")
-            InGameLanguage.ChangeLanguage("En");
-    }
-
     static CutsceneElement Step(CutsceneElement.Action action, string message = null)
     {
         return new CutsceneElement { action = action, message = message };
@@ -85,7 +75,7 @@ public class CutsceneTests : GameTest
     [Fact]
     public void CutscenePullsTheCameraTalksLineByLineAndFreesTheCharacters()
     {
-        StartGame();
+        Load(1, 30);
         var cutscene = Cutscene("meetLich", out var trigger, out var lich);
         var lines = DialogueDB.list.Where(d => d.key == "meetLich").ToArray();
         var rig = Object.FindObjectOfType<CameraFollowPlayer>();
@@ -143,7 +133,7 @@ public class CutsceneTests : GameTest
     [Fact]
     public void CancelSkipsTheCutsceneButNotOnTheFrameItStarts()
     {
-        StartGame();
+        Load(1, 30);
         var cutscene = Cutscene("meetLich", out var trigger, out _);
         trigger.triggered = true;
         InputFeed.Press(0, "Cancel");
@@ -162,7 +152,7 @@ public class CutsceneTests : GameTest
     [Fact]
     public void AnUnknownDialogueKeyShowsNoLineAndGoesOnOnceTheCameraIsThere()
     {
-        StartGame();
+        Load(1, 30);
         var cutscene = Cutscene("noSuchKey", out var trigger, out _);
         trigger.triggered = true;
         Engine.Step(50);
@@ -226,7 +216,7 @@ public class CutsceneTests : GameTest
     [Fact]
     public void MenuPausesThePlayMenuOrContinueResumesAndMainMenuGoesToTheTitle()
     {
-        StartGame();
+        Load(1, 30);
         var manager = PlayerManager.instance;
         InputFeed.Press(0, "Menu");
         Engine.Step(2);

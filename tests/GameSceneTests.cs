@@ -100,10 +100,7 @@ public class GameSceneTests : GameTest
     [Fact]
     public void J13_TheStairsLeadToTheNextFloorWithTheCameraAndTheResultScreenContinuesRetriesOrLeaves()
     {
-        SceneManager.Register(0, "Title", TitleScene.Build);
-        SceneManager.Register(1, "Game", GameScene.Build);
-        SceneManager.LoadScene(1);
-        Engine.Step(3);
+        Load(1, 3);
         var girl = PlayerStatus.instance.playerStats[0];
         girl.transform.position = Object.FindObjectOfType<ToNextFloorTrigger>().transform.position;
         Engine.Step(120);

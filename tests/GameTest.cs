@@ -1,11 +1,12 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty engine with a seeded Random and its own save folder, and fails
+// Each test starts from an empty engine with a seeded Random, its own save folder and no profiles, and fails
 // when the game logged an exception (the engine logs exceptions from messages and carries on).
 public abstract class GameTest : IDisposable
 {
@@ -17,6 +18,7 @@ public abstract class GameTest : IDisposable
         Engine.Clear();
         UnityEngine.Random.InitState(1);
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        ProfileManager.profiles.Clear();
         Console.SetOut(log);
     }
 
@@ -26,6 +28,15 @@ public abstract class GameTest : IDisposable
         if (parent != null)
             go.transform.SetParent(parent.transform, false);
         return go.AddComponent<T>();
+    }
+
+    // A scene loaded as the host loads it, with both scenes registered, then run for some frames.
+    protected static void Load(int index, int frames)
+    {
+        SceneManager.Register(0, "Title", TitleScene.Build);
+        SceneManager.Register(1, "Game", GameScene.Build);
+        SceneManager.LoadScene(index);
+        Engine.Step(frames);
     }
 
     // The game scene as the host builds it, past the player's invincible first second.

@@ -12,7 +12,6 @@ public class InteractionTests : GameTest
 
     void StartRunOnFloor(int floor)
     {
-        ProfileManager.profiles.Clear();
         player = StartRun().GetComponent<PlayerControl>();
         slot = player.GetComponent<ItemSlot>();
         for (int i = 0; i < floor; i++)
@@ -172,7 +171,6 @@ public class InteractionTests : GameTest
         Assert.Contains("You already have Vitality", Touch(another.GetComponent<Medal>()));
         Use();
         Assert.Equal(1, KarmaManager.lifeToken);
-        ProfileManager.profiles.Clear();
     }
 
     [Fact]

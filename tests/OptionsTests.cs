@@ -6,7 +6,6 @@ using DDDUI;
 using Rewired;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
@@ -31,20 +30,12 @@ public class OptionsTests : GameTest
         typeof(InGameLanguage).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
-    static void Load(int index)
-    {
-        SceneManager.Register(0, "Title", TitleScene.Build);
-        SceneManager.Register(1, "Game", GameScene.Build);
-        SceneManager.LoadScene(index);
-        Engine.Step(2);
-    }
-
     [Fact]
     public void BackslashStepsThroughTheLanguagesAndTheChoiceIsKeptForTheNextStart()
     {
         NextStart();
         Application.systemLanguage = SystemLanguage.Korean;
-        Load(0);
+        Load(0, 2);
         var start = Object.FindObjectsOfType<TextWithLanguages>().First(t => t.textCode == "title_start").GetComponent<Text>();
         Assert.Equal("시작", start.text);
 
@@ -114,7 +105,7 @@ public class OptionsTests : GameTest
     [Fact]
     public void GraphicOptionsShowTheSettingsAndApplyQualityResolutionAndFullScreen()
     {
-        Load(1);
+        Load(1, 2);
         var panel = new GameObject("GraphicConfig");
         panel.SetActive(false);
         var config = panel.AddComponent<GraphicConfig>();
@@ -164,7 +155,7 @@ public class OptionsTests : GameTest
         Assert.Contains("CameraQuality Instance Not Found", log.ToString());
         Assert.Equal(1, QualitySettings.GetQualityLevel());
 
-        Load(1);
+        Load(1, 2);
         var camera = Camera.main;
         CameraQuality.SetQuality(null, true, 2);
         Assert.Equal((true, true, true, RenderingPath.DeferredShading), Effects(camera));
@@ -176,7 +167,7 @@ public class OptionsTests : GameTest
     public void TheEndOfARunAndDeathsByTheLichUnlockTheirAchievements()
     {
         SteamUserStats.ResetAllStats(true);
-        Load(1);
+        Load(1, 2);
         Engine.Step(70);
         var player = Object.FindObjectOfType<PlayerControl>().GetComponent<Stats>();
         PlayerManager.GetPlayer(0).profile.skills.Clear();
@@ -235,7 +226,6 @@ public class OptionsTests : GameTest
         peek.FlushProfiles();
         Assert.DoesNotContain("StrongWill", PlayerPrefs.GetString("Profiles"));
         Assert.Contains("\"Ann\"", PlayerPrefs.GetString("Profiles"));
-        ProfileManager.profiles.RemoveAll(p => p.name == "Ann");
     }
 
     [Fact]
@@ -254,7 +244,7 @@ public class OptionsTests : GameTest
     [Fact]
     public void TheFloorsMusicPlaysAndCanBePlayedOnceSpedUpFadedAndStopped()
     {
-        Load(1);
+        Load(1, 2);
         var source = MusicManager.instance.GetComponent<AudioSource>();
         Assert.Equal(("tutorial", true, true), (source.clip.name, source.loop, source.isPlaying));
 
@@ -279,7 +269,7 @@ public class OptionsTests : GameTest
     public void TheTitlePlaysItsFirstClipOnceThenLoopsTheSecondAndTheEndingPlaysByName()
     {
         Resources.Load<AudioClip>("Music/Title").length = 1f;
-        Load(0);
+        Load(0, 2);
         var source = Object.FindObjectOfType<TitleMusicManager>().GetComponent<AudioSource>();
         Assert.Equal(("Title", false), (source.clip.name, source.loop));
         Engine.Step(60);

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Rooms lock, spawn, wait for the kills and open (J11); their triggers and events (J12).
@@ -8,9 +7,7 @@ public class RoomEventTests : GameTest
 {
     static PlayerControl StartGame()
     {
-        SceneManager.Register(1, "Game", GameScene.Build);
-        SceneManager.LoadScene(1);
-        Engine.Step(5);
+        Load(1, 5);
         return Object.FindObjectOfType<PlayerControl>();
     }
 

@@ -16,20 +16,9 @@ public class TitleTests : GameTest
 
     public TitleTests()
     {
-        ProfileManager.profiles.Clear();
-        SceneManager.Register(0, "Title", TitleScene.Build);
-        SceneManager.Register(1, "Game", GameScene.Build);
-        SceneManager.LoadScene(0);
-        Engine.Step(5);
+        Load(0, 5);
         menu = Object.FindObjectOfType<MainMenu>();
         list = menu.playerList.GetComponent<PlayerList>();
-    }
-
-    // The profiles are kept in a static list: leave none behind for the next test.
-    public override void Dispose()
-    {
-        ProfileManager.profiles.Clear();
-        base.Dispose();
     }
 
     static void Press(int player, string action)
