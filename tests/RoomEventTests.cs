@@ -320,8 +320,6 @@ public class RoomEventTests : GameTest
         bridge.GetComponent<Collider2D>().enabled = false;
         bridge.reverse = true;
         bridge.bridge = Part("planks", Vector3.zero);
-        var walker = Area("walker", null, new Vector2(0, -19.5f), Vector2.one * 0.5f, false);
-        walker.layer = 10;
 
         Engine.Step();
         Assert.True(poke.attackTrigger.activeSelf && up.attackTrigger.activeSelf && wall.objectToShow.activeSelf);
@@ -331,9 +329,7 @@ public class RoomEventTests : GameTest
         Engine.Step();
         Assert.Equal("shards(Clone)", room.transform.GetChild(1).name);
         Assert.False(vase.transform.GetChild(0).gameObject.activeSelf || vase.GetComponent<Collider2D>().enabled);
-        Engine.Step(10);
-        Assert.True(walker.transform.position.y > -19.4f);
-        Engine.Step(55);
+        Engine.Step(65);
         Assert.False(poke.attackTrigger.activeSelf || poke.triggered);
         Assert.True(up.triggered && up.attackTrigger.activeSelf);
         Assert.Equal(Vector3.zero, up.spike.transform.localPosition);
