@@ -40,7 +40,7 @@ public class AITargetSeeker : MonoBehaviour
             return;
 
         Stats nearest = PlayerStatus.instance.activePlayers
-            .Where(p => p != null && p.gameObject.activeInHierarchy)
+            .Where(p => p.gameObject.activeInHierarchy)
             .OrderBy(p => Vector2.SqrMagnitude(p.transform.position - transform.position))
             .FirstOrDefault();
         if (nearest != null)

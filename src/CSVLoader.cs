@@ -37,7 +37,7 @@ public static class CSVLoader {
     }
 
     public static string ToCSV<T> (Dictionary<string, T> table) {
-        var fields = Fields (typeof (T));
+        var fields = typeof (T).GetFields (BindingFlags.Public | BindingFlags.Instance);
         var text = new StringBuilder (keyColumn);
         if (typeof (T) == typeof (string))
             text.Append (",value");
@@ -56,12 +56,6 @@ public static class CSVLoader {
         return text.ToString ();
     }
 
-    static FieldInfo[] Fields (Type type) {
-        if (type == typeof (string))
-            return new FieldInfo[0];
-        return type.GetFields (BindingFlags.Public | BindingFlags.Instance);
-    }
-
     static T ReadRow<T> (List<string> header, List<string> row, int firstColumn) {
         // Boxed, so that fields of a struct can be set by reflection.
         object result = Activator.CreateInstance (typeof (T));
@@ -73,17 +67,9 @@ public static class CSVLoader {
             if (field.FieldType == typeof (string))
                 field.SetValue (result, cell);
             else if (!string.IsNullOrEmpty (cell))
-                field.SetValue (result, ParseValue (field.FieldType, cell));
+                field.SetValue (result, Convert.ChangeType (cell, field.FieldType, CultureInfo.InvariantCulture));
         }
         return (T) result;
-    }
-
-    static object ParseValue (Type type, string cell) {
-        if (type.IsEnum)
-            return Enum.Parse (type, cell);
-        if (type == typeof (bool))
-            return bool.Parse (cell);
-        return Convert.ChangeType (cell, type, CultureInfo.InvariantCulture);
     }
 
     static string Format (object value) {

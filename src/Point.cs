@@ -36,8 +36,4 @@ public struct Point {
     public override int GetHashCode() {
         return x * 397 ^ y;
     }
-
-    public override string ToString() {
-        return "(" + x + ", " + y + ")";
-    }
 }
