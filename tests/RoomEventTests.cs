@@ -60,8 +60,7 @@ public class RoomEventTests : GameTest
     public void APlateOpensTheBridgeAndTheChestWhichDropsItsLoot()
     {
         var player = StartGame();
-        var room = Make<RoomComponent>("puzzle");
-        room.transform.position = new Vector3(40, 0, 0);
+        var room = Room("puzzle", new Vector3(40, 0, 0));
         var plate = Event<FootHoldTrigger>(Area("plate", room.transform, Vector2.zero, Vector2.one * 2));
         plate.buttonType = true;
         var delay = Event<DelayedTrigger>(plate.gameObject, plate);
@@ -207,12 +206,6 @@ public class RoomEventTests : GameTest
         return room;
     }
 
-    static void SecondPlayer()
-    {
-        PlayerStatus.instance.playerStats[1] = PlayerStatus.instance.playerStats[0];
-        PlayerStatus.instance.status[1] = PlayerStatus.CharacterStatus.Active;
-    }
-
     [Fact]
     public void RandomSpawnsSpendTheBudgetByPlayerCountAndCapEachTypeAtItsMax()
     {
@@ -230,7 +223,8 @@ public class RoomEventTests : GameTest
         // The tutorial floor has skeletons at cost 1, at most 2 per player.
         Assert.Equal(1, Spawn(1));
         Assert.Equal(2, Spawn(10));
-        SecondPlayer();
+        PlayerStatus.instance.playerStats[1] = PlayerStatus.instance.playerStats[0];
+        PlayerStatus.instance.status[1] = PlayerStatus.CharacterStatus.Active;
         Assert.Equal(1.5f, EnemyRandomSpawnEvent.GetPlayerCountMultiplier());
         // A budget of 1.5 buys a second skeleton; the cap becomes 3.
         Assert.Equal(2, Spawn(1));

@@ -94,7 +94,7 @@ public class TitleTests : GameTest
 
         Press(1, "Cancel");
         Assert.Null(PlayerManager.GetPlayer(1));
-        Assert.Empty(Object.FindObjectsOfType<CharacterPointer>().Where(p => p.player.playerIndex == 1));
+        Assert.DoesNotContain(Object.FindObjectsOfType<CharacterPointer>(), p => p.player.playerIndex == 1);
         Assert.False(mannequins.lights[1].enabled);
 
         for (int pad = 1; pad <= 3; pad++)
