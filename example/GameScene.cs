@@ -19,7 +19,7 @@ public static class GameScene
 
         var run = New("PlayerStatus");
         run.AddComponent<GameProgress>();
-        run.AddComponent<PlayerStatus>().startingWeapons = new[] { "sword", "dagger", "hammer", "sword" };
+        run.AddComponent<PlayerStatus>().startingWeapons = TitleScene.Weapons;
 
         var floor = New("FloorManager").AddComponent<FloorManager>();
         floor.dungeonMaker = New("Dungeon").AddComponent<DungeonMaker>();
