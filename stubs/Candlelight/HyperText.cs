@@ -5,13 +5,7 @@ namespace Candlelight.UI
 {
     public class HyperText : UnityEngine.UI.Text
     {
-        [SerializeField] HyperTextStyles styles;
-
-        public HyperTextStyles Styles
-        {
-            get { return styles; }
-            set { styles = value; }
-        }
+        public HyperTextStyles Styles { get; set; }
     }
 
     public class HyperTextStyles : ScriptableObject

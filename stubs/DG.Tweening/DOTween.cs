@@ -201,11 +201,9 @@ namespace DG.Tweening
     {
         public static bool IsPlaying(this Tween t) { return t.playing; }
 
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
-            if (!t.playing) return;
-            if (complete) t.Complete();
-            else t.Stop();
+            if (t.playing) t.Stop();
         }
     }
 

@@ -8,8 +8,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
-
         // Explicit navigation: a link that is set wins over the nearest selectable in that direction.
         public Selectable selectOnLeft;
         public Selectable selectOnRight;
@@ -32,7 +30,7 @@ namespace UnityEngine.UI
 
         internal bool IsUsable()
         {
-            return interactable && enabled && gameObject.activeInHierarchy;
+            return enabled && gameObject.activeInHierarchy;
         }
 
         // What the input module's submit does to the selected object.

@@ -16,16 +16,12 @@ namespace UnityEngine
         internal virtual bool Running => go != null && !destroyed && go.activeInHierarchy;
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public bool CompareTag(string tag) => go.CompareTag(tag);
 
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
     }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
         internal static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
         internal static double now;        // scaled time
         internal static bool inFrame;
-        static double unscaled, fixedAcc;
+        static double fixedAcc;
         static List<GameObject> deferred;  // objects made while a scene is built: woken once it is done
 
         public static void Step(int frames)
@@ -44,8 +44,6 @@ namespace UnityEngine
             {
                 const float dt = 1f / 60f;
                 Time.frameCount++;
-                Time.unscaledDeltaTime = dt;
-                Time.unscaledTime = (float)(unscaled += dt);
                 float delta = dt * Time.timeScale;
                 Time.deltaTime = delta;
                 Time.time = (float)(now += delta);
@@ -80,8 +78,8 @@ namespace UnityEngine
             foreach (var g in objects) g.destroyed = true;
             objects.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear();
             deferred = null;
-            now = unscaled = fixedAcc = 0;
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
+            now = fixedAcc = 0;
+            Time.time = Time.deltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
             Input.Clear();

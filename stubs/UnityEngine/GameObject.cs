@@ -15,12 +15,7 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; internal set; } = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool register)
         {
@@ -43,8 +38,6 @@ namespace UnityEngine
             if (!was && activeInHierarchy) Engine.Enable(this, true);
             else if (was && !activeInHierarchy) Engine.Disable(this);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal void Attach(Component c)
         {
@@ -135,7 +128,6 @@ namespace UnityEngine
         }
 
         // ---- SendMessage: every component of this object having a method of that name (any visibility, inherited).
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 

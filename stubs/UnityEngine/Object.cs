@@ -65,15 +65,11 @@ namespace UnityEngine
         }
 
         // ---- Instantiate
-        public static Object Instantiate(Object original) => Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Clone(original, parent, true, position, rotation);
+            => (T)Clone(original, true, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool pose, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original, bool pose, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>();
@@ -89,7 +85,6 @@ namespace UnityEngine
             }
             var root = CopyTree(go, map);
             root.name = go.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, false);
             if (pose) { root.transform.position = position; root.transform.rotation = rotation; }
             foreach (var pair in map)
                 if (pair.Key is Component c)

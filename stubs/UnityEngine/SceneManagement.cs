@@ -7,13 +7,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
-        static Scene active = new Scene { name = "", buildIndex = -1 };
+        static Scene active = new Scene { name = "" };
         static int pending = -1;
 
         // Host-facing: the builder makes the scene's objects; they wake (Awake, OnEnable) once it returns.
@@ -42,14 +41,14 @@ namespace UnityEngine.SceneManagement
             foreach (var g in Engine.objects.ToArray())
                 if (g.transform.parent == null && !g.keep) Engine.DestroyNow(g);
             var scene = scenes[index];
-            active = new Scene { name = scene.name, buildIndex = index };
+            active = new Scene { name = scene.name };
             Engine.Build(scene.build);
         }
 
         internal static void Reset()
         {
             pending = -1;
-            active = new Scene { name = "", buildIndex = -1 };
+            active = new Scene { name = "" };
         }
     }
 }

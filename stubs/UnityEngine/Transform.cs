@@ -33,11 +33,10 @@ namespace UnityEngine
             set { lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => p == null ? ls : Mul(p.lossyScale, ls);
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 position)
         {

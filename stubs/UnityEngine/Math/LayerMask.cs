@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName);
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

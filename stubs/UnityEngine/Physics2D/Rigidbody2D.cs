@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine's rigid bodies (2D physics: moved by velocity each fixed step; the 3D body is plain state).
 namespace UnityEngine
 {
-    [System.Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -17,16 +16,13 @@ namespace UnityEngine
         static Rigidbody2D() { Physics2D.Hook(); }
 
         // Inertia is taken as 1; the torque is in degrees here.
-        public void AddTorque(float torque, ForceMode2D mode) =>
-            angularVelocity += torque * Mathf.Rad2Deg * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
+        public void AddTorque(float torque, ForceMode2D mode) => angularVelocity += torque * Mathf.Rad2Deg;
 
         internal void Move(float dt)
         {
             if (!simulated) return;
             velocity = velocity * (1f / (1f + drag * dt));
             var step = velocity * dt;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) step.x = 0f;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) step.y = 0f;
             if (step.x != 0f || step.y != 0f) transform.position += (Vector3)step;
             if ((constraints & RigidbodyConstraints2D.FreezeRotation) == 0 && angularVelocity != 0f)
                 transform.rotation = Quaternion.Euler(0f, 0f, angularVelocity * dt) * transform.rotation;
