@@ -39,7 +39,7 @@ public class JointMarker : EdgePoint {
     }
 
     public JointMarkerData GetData() {
-        RoomData data = GetComponentInParent<RoomComponent>().roomData;
+        RoomData data = room.roomData;
         return new JointMarkerData {
             jointMarker = this,
             locationOnRoom = locationOnRoom,
