@@ -6,8 +6,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty engine with a seeded Random, its own save folder and no profiles, and fails
-// when the game logged an exception (the engine logs exceptions from messages and carries on).
+// Each test starts from an empty engine with a seeded Random, its own save folder, no profiles and no
+// achievements or stats, and fails when the game logged an exception (the engine logs exceptions from
+// messages and carries on).
 public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter log = new StringWriter();
@@ -19,6 +20,7 @@ public abstract class GameTest : IDisposable
         UnityEngine.Random.InitState(1);
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         ProfileManager.profiles.Clear();
+        Steamworks.SteamUserStats.ResetAllStats(true);
         Console.SetOut(log);
     }
 

@@ -13,14 +13,13 @@ using Xunit;
 // J16-J20: language, graphics options, achievements and stats, data export, music.
 public class OptionsTests : GameTest
 {
-    // The language, quality, screen and platform store outlive a scene: leave them as a first start has them.
+    // The language, quality and screen outlive a scene: leave them as a first start has them.
     public override void Dispose()
     {
         Application.systemLanguage = SystemLanguage.English;
         InGameLanguage.ChangeLanguage("En");
         QualitySettings.SetQualityLevel(2);
         Screen.SetResolution(1920, 1080, true);
-        SteamUserStats.ResetAllStats(true);
         base.Dispose();
     }
 
@@ -166,9 +165,7 @@ public class OptionsTests : GameTest
     [Fact]
     public void TheEndOfARunAndDeathsByTheLichUnlockTheirAchievements()
     {
-        SteamUserStats.ResetAllStats(true);
-        Load(1, 2);
-        Engine.Step(70);
+        Load(1, 72);
         var player = Object.FindObjectOfType<PlayerControl>().GetComponent<Stats>();
         PlayerManager.GetPlayer(0).profile.skills.Clear();
         PlayerStatus.instance.playerGolds[0] = 3001;
@@ -201,7 +198,6 @@ public class OptionsTests : GameTest
     [Fact]
     public void AnAchievementIsSetOnceStatsAddUpAndTheDebugPeekFlushesProfiles()
     {
-        SteamUserStats.ResetAllStats(true);
         var peek = Make<InGameDataPeek>();
         peek.AddAchievement();
         peek.AddAchievement();
