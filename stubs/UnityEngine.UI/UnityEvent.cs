@@ -9,9 +9,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // A listener set in prefab data: the method named `method` (any visibility) on `target`; when the target
-    // is a GameObject, the method is sent to it by SendMessage. `argument`, when set, is converted to the
-    // method's parameter type; otherwise the method gets the event's own value, if any.
+    // A listener set in prefab data: the method named `method` (any visibility) on `target`. `argument`, when
+    // set, is converted to the method's parameter type; otherwise the method gets the event's own value, if any.
     [Serializable]
     public class PersistentCall
     {
@@ -23,14 +22,6 @@ namespace UnityEngine.Events
         {
             if (target == null || string.IsNullOrEmpty(method)) return;
             if (!string.IsNullOrEmpty(argument)) args = new object[] { argument };
-
-            GameObject go = target as GameObject;
-            if (go != null)
-            {
-                if (args.Length == 0) go.transform.SendMessage(method, SendMessageOptions.DontRequireReceiver);
-                else go.SendMessage(method, args[0], SendMessageOptions.DontRequireReceiver);
-                return;
-            }
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
                 foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -49,7 +40,6 @@ namespace UnityEngine.Events
         {
             string text = value as string;
             if (text == null || type == typeof(string)) return value;
-            if (type.IsEnum) return Enum.Parse(type, text);
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
     }
