@@ -136,11 +136,6 @@ namespace UnityEngine
                 }
                 return _material;
             }
-            set
-            {
-                _material = value;
-                ownMaterial = false;
-            }
         }
     }
 
