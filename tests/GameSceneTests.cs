@@ -55,12 +55,14 @@ public class GameSceneTests : GameTest
         var girl = StartRun();
         var slot = girl.GetComponent<ItemSlot>();
 
+        // From the start room's left side, so that the roll has room before the right wall.
+        girl.transform.position = new Vector3(-1.2f, 0, 0);
         InputFeed.SetAxis(0, "Horizontal", 1);
-        Engine.Step(30);
+        Engine.Step(12);
         InputFeed.SetAxis(0, "Horizontal", 0);
         Engine.Step(2);
-        float walked = girl.transform.position.x - Spawn(0).x;
-        Assert.InRange(walked, 1f, 4f);
+        float walked = girl.transform.position.x + 1.2f;
+        Assert.InRange(walked, 0.5f, 2f);
         Assert.Equal(270f, girl.transform.eulerAngles.z, 1);
 
         float x = girl.transform.position.x;

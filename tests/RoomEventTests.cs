@@ -1,4 +1,5 @@
 using System.Linq;
+using Rewired;
 using UnityEngine;
 using Xunit;
 
@@ -48,12 +49,22 @@ public class RoomEventTests : GameTest
         var check = room.GetComponentInChildren<CheckEnemyDeathTrigger>();
         Assert.False(check.triggered);
 
+        // Walking at a closed door stops at it: the door's inner side lies 1.75 from the room's centre.
+        var door = (connected[0].transform.position - room.transform.position) / 2;
+        float Out() { var p = player.transform.position - room.transform.position; return p.x * door.x + p.y * door.y; }
+        InputFeed.SetAxis(0, "Horizontal", door.x);
+        InputFeed.SetAxis(0, "Vertical", door.y);
+        player.transform.position = room.transform.position + door;
+        Engine.Step(30);
+        Assert.InRange(Out(), 1f, 1.25f);
+
         var hero = player.GetComponent<Stats>();
         foreach (var e in enemies)
             e.ApplyDamage(new AttackData { attacker = hero, attackPosition = hero.transform.position, damage = 1000f, damageMultiplier = 1f });
         Engine.Step(60 * 5);
         Assert.True(check.triggered);
         Assert.All(connected, j => Assert.False(j.gameObject.activeSelf));
+        Assert.True(Out() > 3f, "through the opened door");
     }
 
     [Fact]

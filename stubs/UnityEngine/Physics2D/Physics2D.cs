@@ -85,15 +85,18 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        // One fixed step: bodies move by their velocity, then contacts begin, last or end.
+        // One fixed step: bodies move by their velocity, then contacts begin, last or end. A body stopped by
+        // a solid collider is in contact with it.
         static void Step()
         {
-            foreach (var body in Object.FindObjectsOfType<Rigidbody2D>()) body.Move(Time.fixedDeltaTime);
+            var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
+            var solids = Live(~0).FindAll(c => !c.isTrigger);
+            foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
+                foreach (var pair in body.Move(Time.fixedDeltaTime, solids)) now[pair] = false;
 
             var live = Live(~0);
             var shapes = live.ConvertAll(c => c.WorldShape());
             var bodies = live.ConvertAll(c => c.body);
-            var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
@@ -111,6 +114,37 @@ namespace UnityEngine
             }
             foreach (var pair in before)
                 if (pair.Value && !now.ContainsKey(pair.Key)) Send(pair.Key, "OnTriggerExit2D");
+        }
+
+        // Moves a body by step one axis at a time. An axis is not taken where it would carry a solid collider
+        // of the body into a solid collider of another that it was not touching; those pairs are returned.
+        internal static List<(Collider2D, Collider2D)> Slide(Rigidbody2D body, Vector2 step, List<Collider2D> solids)
+        {
+            var blocked = new List<(Collider2D, Collider2D)>();
+            var own = solids.FindAll(c => (object)c.body == body);
+            var others = solids.FindAll(c => (object)c.body != body);
+            foreach (var axis in new[] { new Vector2(step.x, 0f), new Vector2(0f, step.y) })
+            {
+                if (axis.x == 0f && axis.y == 0f) continue;
+                var touching = Touching(own, others);
+                body.transform.position += (Vector3)axis;
+                var hit = Touching(own, others).FindAll(pair => !touching.Contains(pair));
+                if (hit.Count == 0) continue;
+                body.transform.position -= (Vector3)axis;
+                blocked.AddRange(hit);
+            }
+            return blocked;
+        }
+
+        static List<(Collider2D, Collider2D)> Touching(List<Collider2D> own, List<Collider2D> others)
+        {
+            var pairs = new List<(Collider2D, Collider2D)>();
+            foreach (var a in own)
+            {
+                var shape = a.WorldShape();
+                foreach (var b in others) if (shape.Overlaps(b.WorldShape())) pairs.Add((a, b));
+            }
+            return pairs;
         }
 
         static void Send((Collider2D a, Collider2D b) pair, string message)

@@ -1,4 +1,7 @@
-// Stand-in for UnityEngine's rigid bodies (2D physics: moved by velocity each fixed step; the 3D body is plain state).
+// Stand-in for UnityEngine's rigid bodies (2D physics: moved by velocity each fixed step, stopped by solid colliders;
+// the 3D body is plain state).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
@@ -18,14 +21,15 @@ namespace UnityEngine
         // Inertia is taken as 1; the torque is in degrees here.
         public void AddTorque(float torque, ForceMode2D mode) => angularVelocity += torque * Mathf.Rad2Deg;
 
-        internal void Move(float dt)
+        // Returns the pairs of solid colliders at which the move stopped.
+        internal List<(Collider2D, Collider2D)> Move(float dt, List<Collider2D> solids)
         {
-            if (!simulated) return;
+            if (!simulated) return new List<(Collider2D, Collider2D)>();
             velocity = velocity * (1f / (1f + drag * dt));
-            var step = velocity * dt;
-            if (step.x != 0f || step.y != 0f) transform.position += (Vector3)step;
+            var blocked = Physics2D.Slide(this, velocity * dt, solids);
             if ((constraints & RigidbodyConstraints2D.FreezeRotation) == 0 && angularVelocity != 0f)
                 transform.rotation = Quaternion.Euler(0f, 0f, angularVelocity * dt) * transform.rotation;
+            return blocked;
         }
     }
 
