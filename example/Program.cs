@@ -27,6 +27,7 @@ static class Program
         }
         SceneManager.Register(0, "Title", TitleScene.Build);
         SceneManager.Register(1, "Game", GameScene.Build);
+        SceneManager.Register(2, "Ending", EndingScene.Build);
         SceneManager.LoadScene(scene);
 
         string line;

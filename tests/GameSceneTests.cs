@@ -205,4 +205,39 @@ public class GameSceneTests : GameTest
         Assert.Equal(2 * joints.Count, doors.Count);
         Assert.Single(Object.FindObjectsOfType<ZoneDoor>());
     }
+
+    [Fact]
+    public void TheLichsRoomEndsTheRunThroughTheEndingBackToTheTitle()
+    {
+        Load(1, 63);
+        var girl = PlayerStatus.instance.playerStats[0];
+        FloorManager.instance.ToNextFloor();
+        Engine.Step(2);
+        var room = Rooms().Single(r => r.roomData.hasStairs);
+        Assert.Null(room.GetComponentInChildren<ToNextFloorTrigger>());
+        girl.transform.position = room.GetComponentInChildren<FootHoldTrigger>().transform.position;
+        Engine.Step(160);
+        Assert.True(Pause.isGamePaused);
+        Assert.Equal(DialogueDB.list.First(d => d.key == "meetLich").text, CutsceneCanvas.GetTextbox("Lich").text.text);
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(3);
+        Assert.False(Pause.isGamePaused);
+
+        var lich = Object.FindObjectsOfType<Stats>().Single(s => s.monsterName == "lich");
+        Assert.All(room.GetComponentsInChildren<AdjustableLight>(), l => Assert.True(l.GetComponentInChildren<Light>().intensity < 1f));
+        lich.ApplyDamage(new AttackData { attacker = girl, attackPosition = girl.transform.position, damage = 10000f, damageMultiplier = 1f });
+        Engine.Step(60 * 8);
+        foreach (var key in new[] { "lichkill", "win_solo" })
+        {
+            Steamworks.SteamUserStats.GetAchievement(key, out bool achieved);
+            Assert.True(achieved, key);
+        }
+        Assert.Equal("Ending", SceneManager.GetActiveScene().name);
+        Assert.Equal("ending", MusicManager.instance.GetComponent<AudioSource>().clip.name);
+        Assert.Equal(DialogueDB.list.First(d => d.key == "ending").text, Object.FindObjectOfType<ImageCutscene>().dialogueText.text);
+
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(3);
+        Assert.Equal("Title", SceneManager.GetActiveScene().name);
+    }
 }

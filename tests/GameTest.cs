@@ -32,11 +32,12 @@ public abstract class GameTest : IDisposable
         return go.AddComponent<T>();
     }
 
-    // A scene loaded as the host loads it, with both scenes registered, then run for some frames.
+    // A scene loaded as the host loads it, with its scenes registered, then run for some frames.
     protected static void Load(int index, int frames)
     {
         SceneManager.Register(0, "Title", TitleScene.Build);
         SceneManager.Register(1, "Game", GameScene.Build);
+        SceneManager.Register(2, "Ending", EndingScene.Build);
         SceneManager.LoadScene(index);
         Engine.Step(frames);
     }

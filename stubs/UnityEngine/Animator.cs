@@ -15,7 +15,7 @@ namespace UnityEngine
         [Serializable]
         public class Parameter { public string name; public string kind = "Trigger"; public float value; }
 
-        // events: methods sent to the GameObject on entry; enable: behaviours on the GameObject (by type name) that the
+        // events: methods sent to the GameObject on entry, "Name" or "Name(3)" with an int argument; enable: behaviours on the GameObject (by type name) that the
         // state's clip switches on; after exitTime seconds the state goes on to `next`, if given.
         [Serializable]
         public class State
@@ -151,7 +151,13 @@ namespace UnityEngine
                 if (state.enable.Contains(b.GetType().Name))
                     b.enabled = true;
             foreach (var e in state.events)
-                SendMessage(e, SendMessageOptions.DontRequireReceiver);
+            {
+                int open = e.IndexOf('(');
+                if (open < 0)
+                    SendMessage(e, SendMessageOptions.DontRequireReceiver);
+                else
+                    SendMessage(e.Substring(0, open), int.Parse(e.Substring(open + 1, e.Length - open - 2)), SendMessageOptions.DontRequireReceiver);
+            }
         }
 
         bool Holds(AnimatorControllerData.Transition t)
