@@ -113,6 +113,10 @@ static class Program
             Console.WriteLine("result stages: " + string.Join(", ", result.stageIcons.Select(i => i.transform.childCount > 0 ? "cross" : i.color.Equals(Color.white) ? i.sprite.name : "-")));
         foreach (var meter in Object.FindObjectsOfType<KarmaMeter>())
             Console.WriteLine("karma meter filled " + Percent(meter.mask.sizeDelta.y / 60f) + ", life tokens " + KarmaManager.lifeToken);
+        foreach (var music in Object.FindObjectsOfType<EndingMusicManager>())
+            Console.WriteLine("music " + music.GetComponent<AudioSource>().clip?.name + (music.GetComponent<AudioSource>().isPlaying ? " playing" : ""));
+        foreach (var cutscene in Object.FindObjectsOfType<ImageCutscene>())
+            Console.WriteLine("image cutscene " + cutscene.name + ": image " + (cutscene.dialogueImage.sprite != null ? cutscene.dialogueImage.sprite.name : "none"));
         if (FloorManager.instance != null)
             Console.WriteLine("floor " + FloorManager.instance.FloorNum + " " + FloorManager.instance.currentFloorName + ": rooms "
                 + string.Join(", ", FloorManager.instance.dungeonMaker.GetComponentsInChildren<RoomComponent>().Select(r => r.name + " " + At(r.transform.position)))
