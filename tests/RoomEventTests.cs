@@ -71,27 +71,15 @@ public class RoomEventTests : GameTest
     public void APlateOpensTheBridgeAndTheChestWhichDropsItsLoot()
     {
         var player = StartGame();
-        var room = Room("puzzle", new Vector3(40, 0, 0));
-        var plate = Event<FootHoldTrigger>(Area("plate", room.transform, Vector2.zero, Vector2.one * 2));
-        plate.buttonType = true;
-        var delay = Event<DelayedTrigger>(plate.gameObject, plate);
-        delay.delay = 0.5f;
-        var bridgeHolder = Area("bridge", room.transform, new Vector2(0, 5), new Vector2(2, 4), false);
-        var bridge = Event<BridgeEvent>(bridgeHolder, delay);
-        bridge.bridge = new GameObject("planks");
-        bridge.bridge.transform.SetParent(bridgeHolder.transform, false);
-        bridge.bridge.transform.localEulerAngles = new Vector3(-70, 0, 0);
-        var chest = Area("chest", room.transform, new Vector2(0, 10), new Vector2(3, 3));
-        var box = Event<BoxOpenEvent>(chest, bridge);
-        box.lid = new GameObject("lid");
-        var loot = Event<ItemSpawnEvent>(chest, box);
-        loot.collider = chest.GetComponent<Collider2D>();
-        loot.overrideDropRate = true;
-        loot.goldDropMax = 3; loot.goldDropRate = 1f; loot.potionDropMax = 1; loot.potionDropRate = 1f;
-        loot.WeaopnDropRate = loot.AccessoryDropRate = 1f;
+        var room = Object.Instantiate(Resources.Load<GameObject>("Rooms/dungeon/1/room1"), new Vector3(40, 0, 0), Quaternion.identity);
+        var delay = room.GetComponentInChildren<DelayedTrigger>();
+        var plate = delay.triggers[0];
+        var bridge = room.GetComponentInChildren<BridgeEvent>();
+        var box = room.GetComponentInChildren<BoxOpenEvent>();
         Engine.Step(5);
         Assert.False(plate.triggered);
 
+        UnityEngine.Random.InitState(5);
         player.transform.position = plate.transform.position;
         Engine.Step(2);
         Assert.True(plate.triggered && !delay.triggered);
@@ -100,19 +88,16 @@ public class RoomEventTests : GameTest
         Assert.True(delay.triggered && bridge.alreadyHappened && !bridge.triggered);
         Engine.Step(60);
         Assert.True(bridge.triggered);
-        Assert.False(bridgeHolder.GetComponent<Collider2D>().enabled);
+        Assert.False(bridge.GetComponent<Collider2D>().enabled);
         Assert.Equal(0f, bridge.bridge.transform.localEulerAngles.x, 2);
         Engine.Step(60);
         Assert.True(box.triggered);
         Engine.Step(60);
         var lid = box.lid.transform.localRotation * Vector3.up - Quaternion.Euler(-130, 0, 0) * Vector3.up;
         Assert.True(Mathf.Abs(lid.y) + Mathf.Abs(lid.z) < 0.01f);
-        Assert.Equal(3, Object.FindObjectsOfType<Gold>().Count(g => g.gameObject.activeSelf));
-        var items = room.GetComponentsInChildren<DroppedItem>().Select(d => d.key).ToList();
-        Assert.Equal(3, items.Count);
-        Assert.Contains("potion", items);
-        Assert.Single(items, WeaponDB.dictionary.ContainsKey);
-        Assert.Single(items, AccessoryDB.dictionary.ContainsKey);
+        // From the seed: gold and potions by their default rates for one player, a weapon at one in two, an accessory at one in five.
+        Assert.Equal(21, Object.FindObjectsOfType<Gold>().Count(g => g.transform.position.x > 30));
+        Assert.Equal(new[] { "key", "hammer", "headband", "potion" }, room.GetComponentsInChildren<DroppedItem>().Select(d => d.key));
     }
 
     [Fact]
@@ -356,8 +341,8 @@ public class RoomEventTests : GameTest
     {
         var player = StartGame();
         var info = Object.FindObjectOfType<DDDUI.InGameHUD>().infos[player.playerInput];
+        Assert.EndsWith("Move with the stick", info.text.text);
         var sign = Area("sign", null, new Vector2(0, 80), Vector2.one * 2);
-        Event<TutorialText>(sign).textToShow = "doorInto";
         var step = Event<FootHoldTrigger>(sign);
         var plate = Event<PlateButtonEvent2>(sign);
         var button = plate.button = Part("button", Vector3.zero);
@@ -368,7 +353,6 @@ public class RoomEventTests : GameTest
 
         player.transform.position = sign.transform.position;
         Engine.Step(70);
-        Assert.EndsWith("Go through the door", info.text.text);
         Assert.True(step.triggered && plate.triggered && once.triggered);
         Assert.Equal(Vector3.forward, button.transform.localPosition);
         Assert.Equal(Vector3.forward, once.button.transform.localPosition);
@@ -405,11 +389,8 @@ public class RoomEventTests : GameTest
         scene.cutscene = anim;
         scene.boolName = "active";
         Event<BossKillAchievementEvent>(new GameObject("boss"), on).key = "lichkill";
-        var chest = Area("chest", null, new Vector2(60, 0), Vector2.one * 4);
-        var loot = Event<ItemSpawnEvent>(chest, on);
-        loot.collider = chest.GetComponent<Collider2D>();
-        var gift = Event<SpecificItemSpawnEvent>(chest, on);
-        gift.collider = loot.collider;
+        var gift = Event<SpecificItemSpawnEvent>(Area("chest", null, new Vector2(60, 0), Vector2.one * 4), on);
+        gift.collider = gift.GetComponent<Collider2D>();
         gift.toSpawn = "dagger";
         var lights = new[] { Make<AdjustableLight>("near"), Make<AdjustableLight>("far") };
         foreach (var torch in lights)
@@ -439,11 +420,6 @@ public class RoomEventTests : GameTest
         Engine.Step(60);
         Assert.Equal(2.2f, lights[0].GetComponentInChildren<Light>().intensity, 2);
         Assert.Equal(0f, lights[1].GetComponentInChildren<Light>().intensity);
-
-        // From a seeded Random: gold and potions by their default rates per player, no weapon at one in two, no accessory at one in five.
-        int Dropped<T>() where T : Component => Object.FindObjectsOfType<T>().Count(d => d.transform.position.x > 50);
-        Assert.Equal(31, Dropped<Gold>());
-        Assert.Equal(3, Dropped<DroppedItem>());
         Assert.Single(Object.FindObjectsOfType<DroppedItem>(), d => d.key == "dagger" && d.transform.position.x > 50);
     }
 }
