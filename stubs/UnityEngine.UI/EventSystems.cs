@@ -38,7 +38,7 @@ namespace UnityEngine.EventSystems
     }
 
     // Put beside the EventSystem. Each frame, the first player that presses "Select" submits the selected
-    // object (a Button is clicked, a Toggle flips), or the first that presses a side of "Horizontal" or
+    // object (a Button is clicked, a Toggle flips, a Dropdown steps on), or the first that presses a side of "Horizontal" or
     // "Vertical" moves the selection that way. Only an active, enabled selectable is acted on.
     public class GameInputModule : MonoBehaviour
     {

@@ -97,8 +97,27 @@ namespace UnityEngine.UI
 
     public class Dropdown : Selectable
     {
+        [SerializeField] int m_Value;
         public List<OptionData> options = new List<OptionData>();
-        public int value;
+        public UnityEvent<int> onValueChanged = new UnityEvent<int>();
+
+        // Setting a new value calls the onValueChanged listeners with it.
+        public int value
+        {
+            get { return m_Value; }
+            set
+            {
+                if (m_Value == value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        // No list opens: a submit picks the next option, after the last the first.
+        internal override void Submit()
+        {
+            if (options.Count > 0) value = (value + 1) % options.Count;
+        }
 
         [Serializable]
         public class OptionData
