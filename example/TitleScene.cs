@@ -47,6 +47,8 @@ public static class TitleScene
             int index = i;
             button.onClick.AddListener(() => menu.ButtonListener(index));
             if (labels[i] != null) Label(button.transform, "Label", 0, 0, labels[i]);
+            // Buttons 2 and 3 have no job: kept in the menu, out of its navigation.
+            else button.gameObject.SetActive(false);
             menu.selectables[i] = button;
         }
         menu.playerListCamera = lobbyCamera;

@@ -71,7 +71,7 @@ public class TitleTests : GameTest
         Assert.True(menu.gameObject.activeSelf);
         Assert.False(list.gameObject.activeSelf);
 
-        Push(3, "Vertical", -1, 4);
+        Push(3, "Vertical", -1, 2);
         Assert.Equal(menu.selectables[4].gameObject, EventSystem.current.currentSelectedGameObject);
         Assert.False(Application.quitRequested);
         Press(3, "Select");
