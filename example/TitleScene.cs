@@ -1,4 +1,5 @@
-// Builds the title scene (index 0): camera, menu, the lobby's four player slots, the countdown and the mannequins.
+// Builds the title scene (index 0): camera, menu, the lobby's four player slots, the countdown, the mannequins
+// and the intro.
 using Candlelight.UI;
 using DDDControl;
 using DDDUI;
@@ -54,6 +55,26 @@ public static class TitleScene
         menu.playerListCamera = lobbyCamera;
         menu.playerList = PlayerList(canvas.transform);
 
+        // The menu waits for the intro, which a return from the game skips.
+        menu.gameObject.SetActive(false);
+        Intro(canvas.transform, menu.gameObject, titleMusic);
+    }
+
+    // The first start's intro over a black screen: its lines with the speaker's image, skipped by Cancel (the
+    // title music then goes on to its loop). The menu shows as it fades.
+    static void Intro(Transform canvas, GameObject menu, TitleMusicManager music)
+    {
+        var go = Node("Intro", canvas);
+        go.AddComponent<Image>().color = Color.black;
+        var intro = go.AddComponent<ImageCutscene>();
+        intro.playOnlyInFirstScene = true;
+        intro.dialogueKey = "intro";
+        intro.images = new[] { new ImageCutscene.ImagePair { name = "Girl", image = Resources.Load<Sprite>("Images/Girl") } };
+        intro.dialogueImage = Node("Speaker", go.transform, 0, 1).AddComponent<Image>();
+        intro.dialogueText = Label(go.transform, "Line", 0, -1);
+        intro.AfterCutscene.AddListener(() => menu.SetActive(true));
+        intro.AfterSkip.AddListener(music.PlaySecondMusic);
+        intro.AfterCutsceneEnd.AddListener(() => go.SetActive(false));
     }
 
     static GameObject PlayerList(Transform canvas)

@@ -179,37 +179,31 @@ public class CutsceneTests : GameTest
     }
 
     [Fact]
-    public void ImageCutsceneShowsItsLinesWithTheSpeakersImageAndCancelSkipsIt()
+    public void TheTitlesIntroShowsItsLinesWithTheSpeakersImageAndCancelSkipsItToTheMenu()
     {
-        var cut = Make<Image>("ImageCutscene").gameObject.AddComponent<ImageCutscene>();
-        var portrait = Resources.Load<Sprite>("Images/Girl");
-        cut.images = new[] { new ImageCutscene.ImagePair { name = "Girl", image = portrait } };
-        cut.dialogueKey = "intro";
-        cut.dialogueImage = Make<Image>("portrait", cut.gameObject);
-        cut.dialogueText = Make<Text>("line", cut.gameObject);
-        int after = 0, end = 0, skipped = 0, waited = 0;
+        Load(0, 10);
+        var cut = Object.FindObjectOfType<ImageCutscene>();
+        var menu = Resources.FindObjectsOfTypeAll<DDDUI.MainMenu>().Single().gameObject;
+        int after = 0, end = 0, skipped = 0;
         cut.AfterCutscene.AddListener(() => after++);
         cut.AfterCutsceneEnd.AddListener(() => end++);
         cut.AfterSkip.AddListener(() => skipped++);
-        var wait = Make<WaitForSkip>();
-        wait.ToDo.AddListener(() => waited++);
         var lines = DialogueDB.list.Where(d => d.key == "intro").ToArray();
 
-        Engine.Step(10);
         Assert.Equal(lines[0].text, cut.dialogueText.text);
-        Assert.Equal(portrait, cut.dialogueImage.sprite);
+        Assert.Equal(cut.images[0].image, cut.dialogueImage.sprite);
         Engine.Step(300);
         Assert.Equal(lines[1].text, cut.dialogueText.text);
-        Assert.Equal(portrait, cut.dialogueImage.sprite);
-        Assert.Equal(0, after + waited);
+        Assert.Equal(cut.images[0].image, cut.dialogueImage.sprite);
+        Assert.False(menu.activeSelf);
 
         InputFeed.Press(0, "Cancel");
         Engine.Step(2);
-        Assert.Equal((1, 0, 1, 1), (after, end, skipped, waited));
-        Assert.False(wait.enabled);
+        Assert.Equal((1, 0, 1), (after, end, skipped));
+        Assert.True(menu.activeSelf);
         InputFeed.Press(0, "Cancel");
         Engine.Step(100);
-        Assert.Equal((1, 1, 1, 1), (after, end, skipped, waited));
+        Assert.Equal((1, 1, 1), (after, end, skipped));
         Assert.False(cut.gameObject.activeSelf);
     }
 
@@ -242,6 +236,8 @@ public class CutsceneTests : GameTest
         InputFeed.Press(0, "Select");
         Engine.Step(2);
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
+        // Back from the game, the intro steps aside for the menu.
+        Assert.NotNull(Object.FindObjectOfType<DDDUI.MainMenu>());
         Assert.True(manager == null);
         Assert.Equal(1f, Time.timeScale);
 

@@ -29,12 +29,20 @@ public class OptionsTests : GameTest
         typeof(InGameLanguage).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
+    // The title scene past its intro, which Cancel skips.
+    static void Title()
+    {
+        Load(0, 2);
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(2);
+    }
+
     [Fact]
     public void BackslashStepsThroughTheLanguagesAndTheChoiceIsKeptForTheNextStart()
     {
         NextStart();
         Application.systemLanguage = SystemLanguage.Korean;
-        Load(0, 2);
+        Title();
         var start = Object.FindObjectsOfType<TextWithLanguages>().First(t => t.textCode == "title_start").GetComponent<Text>();
         Assert.Equal("시작", start.text);
 

@@ -17,6 +17,8 @@ public class TitleTests : GameTest
     public TitleTests()
     {
         Load(0, 5);
+        // Cancel skips the intro: the menu shows.
+        Press(0, "Cancel");
         menu = Object.FindObjectOfType<MainMenu>();
         list = menu.playerList.GetComponent<PlayerList>();
     }
