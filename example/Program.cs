@@ -84,6 +84,10 @@ static class Program
         foreach (var text in Object.FindObjectsOfType<Text>())
             if (text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<Canvas>() != null)
                 Console.WriteLine("text " + PathOf(text.transform) + " \"" + text.text + "\"" + Colour(text.color) + " at " + At(text.transform.position));
+        foreach (var config in Object.FindObjectsOfType<GraphicConfig>())
+            Console.WriteLine("resolution options: " + string.Join(", ", config.resolution.options.Select((o, i) => i == config.resolution.value ? "[" + o.text + "]" : o.text))
+                + "; quality level " + QualitySettings.GetQualityLevel() + ", screen " + UnityEngine.Screen.width + " x " + UnityEngine.Screen.height
+                + (UnityEngine.Screen.fullScreen ? " full screen" : " windowed"));
         foreach (var keyboard in Object.FindObjectsOfType<NewProfile>())
             Console.WriteLine("keyboard focus " + PathOf(keyboard.focusedButton.transform));
         foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))

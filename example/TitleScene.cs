@@ -1,5 +1,5 @@
-// Builds the title scene (index 0): camera, menu, the lobby's four player slots, the countdown, the mannequins
-// and the intro.
+// Builds the title scene (index 0): camera, menu, the lobby's four player slots, the countdown, the mannequins,
+// the graphics options and the intro.
 using Candlelight.UI;
 using DDDControl;
 using DDDUI;
@@ -55,6 +55,21 @@ public static class TitleScene
         menu.playerListCamera = lobbyCamera;
         menu.playerList = PlayerList(canvas.transform);
 
+        // Options shows the graphics panel in the menu's place; Cancel puts the menu back.
+        var options = Options(canvas.transform);
+        var back = options.GetComponent<WaitForSkip>();
+        ((Button)menu.selectables[1]).onClick.AddListener(() =>
+        {
+            back.enabled = true;
+            options.SetActive(true);
+            menu.gameObject.SetActive(false);
+        });
+        back.ToDo.AddListener(() =>
+        {
+            options.SetActive(false);
+            menu.gameObject.SetActive(true);
+        });
+
         // The menu waits for the intro, which a return from the game skips.
         menu.gameObject.SetActive(false);
         Intro(canvas.transform, menu.gameObject, titleMusic);
@@ -75,6 +90,40 @@ public static class TitleScene
         intro.AfterCutscene.AddListener(() => menu.SetActive(true));
         intro.AfterSkip.AddListener(music.PlaySecondMusic);
         intro.AfterCutsceneEnd.AddListener(() => go.SetActive(false));
+    }
+
+    // The graphics options, hidden at first: quality toggles (low, medium, high), resolution, full screen and Apply.
+    static GameObject Options(Transform canvas)
+    {
+        var go = Hidden("Options", canvas);
+        var config = go.AddComponent<GraphicConfig>();
+        Label(go.transform, "Quality", 0, 2, "graphic_quality");
+        string[] qualities = { "graphic_low", "graphic_medium", "graphic_high" };
+        config.qualities = new Toggle[3];
+        for (int i = 0; i < 3; i++) config.qualities[i] = Labelled<Toggle>(go.transform, "Quality" + i, i - 1, 1, qualities[i]);
+        config.qualities[0].onValueChanged.AddListener(config.SetLowQuality);
+        config.qualities[1].onValueChanged.AddListener(config.SetMediumQuality);
+        config.qualities[2].onValueChanged.AddListener(config.SetHighQuality);
+        config.resolution = Node("Resolution", go.transform).AddComponent<Dropdown>();
+        config.resolution.onValueChanged.AddListener(config.SetResoultion);
+        Label(go.transform, "ResolutionLabel", -2, 0, "graphic_resolution");
+        config.fullscreenToggle = Labelled<Toggle>(go.transform, "FullScreen", 0, -1, "graphic_fullscreen");
+        config.fullscreenToggle.onValueChanged.AddListener(config.SetScreenMode);
+        Labelled<Button>(go.transform, "Apply", 0, -2, "graphic_apply").onClick.AddListener(config.Apply);
+        // The menu selects its own first button when it shows again.
+        var select = go.AddComponent<SelectOnEnable>();
+        select.toSelect = config.qualities[0];
+        select.autoReselect = false;
+        go.AddComponent<WaitForSkip>();
+        return go;
+    }
+
+    // A selectable with a label from the LangDB.
+    static T Labelled<T>(Transform parent, string name, float x, float y, string key) where T : Selectable
+    {
+        var selectable = Node(name, parent, x, y).AddComponent<T>();
+        Label(selectable.transform, "Label", 0, 0, key);
+        return selectable;
     }
 
     static GameObject PlayerList(Transform canvas)

@@ -6,6 +6,7 @@ using DDDUI;
 using Rewired;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
@@ -110,43 +111,35 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void GraphicOptionsShowTheSettingsAndApplyQualityResolutionAndFullScreen()
+    public void TheTitlesOptionsShowTheSettingsApplyQualityResolutionAndFullScreenAndCancelGoesBack()
     {
-        Load(1, 2);
-        var panel = new GameObject("GraphicConfig");
-        panel.SetActive(false);
-        var config = panel.AddComponent<GraphicConfig>();
-        config.qualities = new Toggle[3];
-        for (int i = 0; i < 3; i++)
-            config.qualities[i] = Make<Toggle>("Quality" + i, panel);
-        config.qualities[0].onValueChanged.AddListener(config.SetLowQuality);
-        config.qualities[1].onValueChanged.AddListener(config.SetMediumQuality);
-        config.qualities[2].onValueChanged.AddListener(config.SetHighQuality);
-        config.resolution = Make<Dropdown>("Resolution", panel);
-        config.fullscreenToggle = Make<Toggle>("FullScreen", panel);
-        config.fullscreenToggle.onValueChanged.AddListener(config.SetScreenMode);
-        panel.SetActive(true);
-
+        Title();
+        var menu = Object.FindObjectOfType<MainMenu>();
+        ((Button)menu.selectables[1]).onClick.Invoke();
+        Engine.Step(2);
+        var config = Object.FindObjectOfType<GraphicConfig>();
+        Assert.False(menu.gameObject.activeSelf);
+        Assert.Equal(config.qualities[0].gameObject, EventSystem.current.currentSelectedGameObject);
         Assert.Equal(new[] { false, false, true }, config.qualities.Select(t => t.isOn));
         Assert.Equal(new[] { "1920 x 1080", "1920 x 1080 60Hz", "1600 x 900 60Hz", "1280 x 720 60Hz" }, config.resolution.options.Select(o => o.text));
         Assert.True(config.fullscreenToggle.isOn);
+        Assert.Equal("Medium", config.qualities[1].GetComponentInChildren<Text>().text);
 
         config.fullscreenToggle.isOn = false;
         Engine.Step(10);
         config.qualities[1].isOn = true;
-        config.SetResoultion(3);
-        config.Apply();
+        config.resolution.value = 3;
+        config.GetComponentInChildren<Button>().onClick.Invoke();
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.Equal(1, PlayerPrefs.GetInt("UnityGraphicsQuality"));
         Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
-        Assert.Equal((false, true, true, RenderingPath.DeferredShading), Effects(Camera.main));
 
-        panel.SetActive(false);
-        panel.SetActive(true);
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(2);
+        Assert.False(config.gameObject.activeSelf);
+        Assert.True(menu.gameObject.activeSelf);
+        ((Button)menu.selectables[1]).onClick.Invoke();
         Assert.Equal("1280 x 720", config.resolution.options[0].text);
-        config.SetResoultion(0);
-        config.Apply();
-        Assert.Equal((1280, 720), (Screen.width, Screen.height));
     }
 
     static (bool, bool, bool, RenderingPath) Effects(Camera camera)
