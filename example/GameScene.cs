@@ -75,7 +75,6 @@ public static class GameScene
         UI("lifeToken", karma.transform).AddComponent<Text>().text = "0";
 
         BuildGameOver(canvas.transform);
-        BuildPause(canvas.transform);
 
         var events = New("EventSystem");
         events.AddComponent<EventSystem>();
@@ -134,30 +133,22 @@ public static class GameScene
         result.cross.AddComponent<Image>();
         result.cross.SetActive(false);
         result.description = UI("description", resultObject.transform).AddComponent<Text>();
-        result.continueButton = Button("Continue", resultObject.transform, result.Continue);
-        result.retryButton = Button("Retry", resultObject.transform, result.Restart);
-        result.exitButton = Button("Main menu", resultObject.transform, result.ToMainMenu);
+        result.continueButton = Button("Continue", "result_continue", resultObject.transform, result.Continue);
+        result.retryButton = Button("Retry", "result_retry", resultObject.transform, result.Restart);
+        result.exitButton = Button("Main menu", "result_mainMenu", resultObject.transform, result.ToMainMenu);
         over.SetActive(true);
     }
 
-    static void BuildPause(Transform canvas)
+    // A button labelled from the language table by key.
+    static Button Button(string name, string key, Transform parent, UnityEngine.Events.UnityAction onClick)
     {
-        var pauseObject = UI("Pause", canvas);
-        pauseObject.SetActive(false);
-        var pause = pauseObject.AddComponent<Pause>();
-        var screen = UI("PauseScreen", pauseObject.transform);
-        screen.AddComponent<PauseScreen>();
-        pause.selected = Button("Continue", screen.transform, () => pause.Action(0)).gameObject;
-        Button("Main menu", screen.transform, () => pause.Action(1));
-    }
-
-    static Button Button(string label, Transform parent, UnityEngine.Events.UnityAction onClick)
-    {
-        var go = UI(label, parent);
+        var go = UI(name, parent);
         go.transform.localPosition = new Vector3(0, -60 * parent.childCount, 0);
         var button = go.AddComponent<Button>();
         button.onClick.AddListener(onClick);
-        UI("label", go.transform).AddComponent<Text>().text = label;
+        var label = UI("label", go.transform);
+        label.AddComponent<Text>();
+        label.AddComponent<TextWithLanguages>().textCode = key;
         return button;
     }
 

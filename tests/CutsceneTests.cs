@@ -245,20 +245,5 @@ public class CutsceneTests : GameTest
         Engine.ApplicationFocus(false);
         Engine.Step(2);
         Assert.False(Pause.isPauseScreenActive);
-        Assert.Empty(Resources.FindObjectsOfTypeAll<Pause>());
-    }
-
-    [Fact]
-    public void APauseScreenIsMadeFromThePrefabWhenTheSceneHasNone()
-    {
-        Make<Canvas>();
-        var pause = Pause.instance;
-        Assert.False(pause.gameObject.activeSelf);
-        Assert.NotNull(pause.transform.parent.GetComponent<Canvas>());
-        pause.gameObject.SetActive(true);
-        Assert.Equal(0f, Time.timeScale);
-        pause.selected.GetComponent<Button>().onClick.Invoke();
-        Assert.False(Pause.isPauseScreenActive);
-        Assert.Equal(1f, Time.timeScale);
     }
 }

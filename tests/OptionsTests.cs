@@ -17,6 +17,7 @@ public class OptionsTests : GameTest
     // The language, quality and screen outlive a scene: leave them as a first start has them.
     public override void Dispose()
     {
+        Engine.Clear();
         Application.systemLanguage = SystemLanguage.English;
         InGameLanguage.ChangeLanguage("En");
         QualitySettings.SetQualityLevel(2);
