@@ -239,5 +239,6 @@ public class GameSceneTests : GameTest
         InputFeed.Press(0, "Cancel");
         Engine.Step(3);
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
+        Assert.Empty(DDDControl.PlayerManager.instance.players);
     }
 }
