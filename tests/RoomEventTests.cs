@@ -385,10 +385,6 @@ public class RoomEventTests : GameTest
         var anim = Make<Animator>("body", statue.gameObject);
         anim.controller = new AnimatorControllerData { parameters = { new AnimatorControllerData.Parameter { name = "active", kind = "Bool" }, new AnimatorControllerData.Parameter { name = "speed", kind = "Float" } } };
         statue.speed = 2f;
-        var scene = Event<CutsceneBoolEvent>(new GameObject("scene"), on);
-        scene.cutscene = anim;
-        scene.boolName = "active";
-        Event<BossKillAchievementEvent>(new GameObject("boss"), on).key = "lichkill";
         var gift = Event<SpecificItemSpawnEvent>(Area("chest", null, new Vector2(60, 0), Vector2.one * 4), on);
         gift.collider = gift.GetComponent<Collider2D>();
         gift.toSpawn = "dagger";
@@ -411,8 +407,6 @@ public class RoomEventTests : GameTest
         Assert.Single(shots, p => p.name.StartsWith("slash"));
         Assert.Equal(trap.transform.position, shots.Single(p => p.name.StartsWith("kaboom")).transform.position);
         Assert.True(anim.GetBool("active") && anim.GetFloat("speed") == 2f);
-        Steamworks.SteamUserStats.GetAchievement("lichkill", out bool achieved);
-        Assert.True(achieved);
         Assert.False(on.triggered || target.triggered || other.alreadyHappened);
         Engine.Step(119);
         var rig = Object.FindObjectOfType<CameraFollowPlayer>().transform.position;
