@@ -14,13 +14,12 @@ using Xunit;
 // J16-J20: language, graphics options, achievements and stats, data export, music.
 public class OptionsTests : GameTest
 {
-    // The language, quality and screen outlive a scene: leave them as a first start has them.
+    // The language and screen outlive a scene: leave them as a first start has them.
     public override void Dispose()
     {
         Engine.Clear();
         Application.systemLanguage = SystemLanguage.English;
         InGameLanguage.ChangeLanguage("En");
-        QualitySettings.SetQualityLevel(2);
         Screen.SetResolution(1920, 1080, true);
         base.Dispose();
     }
@@ -147,6 +146,28 @@ public class OptionsTests : GameTest
     {
         return (camera.GetComponent<ScreenSpaceAmbientOcclusion>().enabled, camera.GetComponent<Antialiasing>().enabled,
             camera.GetComponent<BloomOptimized>().enabled, camera.renderingPath);
+    }
+
+    // A start takes the quality saved in its data folder: High where none is saved, Low where Options applied it.
+    [Fact]
+    public void TheQualityAppliedInOptionsIsTheLevelOfTheNextStart()
+    {
+        string saved = Application.persistentDataPath;
+        Title();
+        ((Button)Object.FindObjectOfType<MainMenu>().selectables[1]).onClick.Invoke();
+        Engine.Step(2);
+        var config = Object.FindObjectOfType<GraphicConfig>();
+        config.qualities[0].isOn = true;
+        config.GetComponentInChildren<Button>().onClick.Invoke();
+
+        foreach (var (folder, level) in new[] { (saved + "-other", 2), (saved, 0) })
+        {
+            Engine.Clear();
+            Application.persistentDataPath = folder;
+            Load(1, 2);
+            Assert.Equal(level, QualitySettings.GetQualityLevel());
+        }
+        Assert.Equal((false, false, false, RenderingPath.Forward), Effects(Camera.main));
     }
 
     [Fact]

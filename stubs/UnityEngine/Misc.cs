@@ -98,10 +98,13 @@ namespace UnityEngine
         }
     }
 
+    // A start (the first read, or the first after Engine.Clear()) takes the level saved under "UnityGraphicsQuality",
+    // as the engine restores it; with none saved it is 2.
     public static class QualitySettings
     {
-        static int level = 2;
-        public static int GetQualityLevel() => level;
+        static int? level;
+        static QualitySettings() { Engine.onClear += () => level = null; }
+        public static int GetQualityLevel() => level ??= PlayerPrefs.GetInt("UnityGraphicsQuality", 2);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Math.Clamp(index, 0, 2);
     }
 
