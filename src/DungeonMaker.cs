@@ -76,7 +76,7 @@ public class DungeonMaker : MonoBehaviour {
     private List<List<RoomData>> MakeDungeonAtJoint(RoomData firstRoom, List<JointMarkerData> joints) {
         int itr = 0;
         while (true) {
-            if (++itr > maxTry) throw new Exception("try count over maxTry");
+            if (++itr > maxTry) throw new RoomSelectFailureException("try count over maxTry");
             try {
                 DungeonState state = new DungeonState {
                     roomsOnFloor = new List<List<RoomData>>() { new List<RoomData> { firstRoom } }
@@ -181,7 +181,7 @@ public class DungeonMaker : MonoBehaviour {
             return AddFinalRoom(state.roomsOnFloor, state.openJoints);
         }
         
-        IEnumerable<JointMarkerData> availableJointsOfZone = state.roomsOnFloor.Last()
+        IEnumerable<JointMarkerData> availableJointsOfZone = state.roomsOnFloor[zone - 1]
             .Where(room => connections.GetConnectedNumber(room) == 1)
             .SelectMany(room => GetJoints(room))
             .Where(joint => state.openJoints.Any(open => open.jointMarker == joint.jointMarker));
@@ -190,6 +190,10 @@ public class DungeonMaker : MonoBehaviour {
             .OrderBy(j=>UnityEngine.Random.Range(0f,1f))
             .ToList();
         for (int i = 0; i < jointsRandomd.Count; ++i) {
+            // a failed attempt leaves the zones, rooms, joints and connections as they were before it
+            int zoneCount = state.roomsOnFloor.Count, roomCount = state.roomsOnFloor[zone - 1].Count, connectionCount = connections.Count, zoneConnectionCount = zoneConnections.Count;
+            List<List<RoomData>> leftRooms = state.leftRooms.Select(rooms => rooms.ToList()).ToList();
+            List<JointMarkerData> openJoints = state.openJoints.ToList();
             try {
                 List<JointMarkerData> usedMarker = new List<JointMarkerData>();
                 usedMarker.Add(jointsRandomd[i]);
@@ -216,7 +220,14 @@ public class DungeonMaker : MonoBehaviour {
                 }
                 return zoneAdded;
             } catch (RoomSelectFailureException) {
-                zoneConnections.Remove(jointsRandomd[i]);
+                zoneConnections.RemoveRange(zoneConnectionCount, zoneConnections.Count - zoneConnectionCount);
+                state.roomsOnFloor.RemoveRange(zoneCount, state.roomsOnFloor.Count - zoneCount);
+                state.roomsOnFloor[zone - 1].RemoveRange(roomCount, state.roomsOnFloor[zone - 1].Count - roomCount);
+                connections.RemoveRange(connectionCount, connections.Count - connectionCount);
+                state.leftRooms.Clear();
+                state.leftRooms.AddRange(leftRooms);
+                state.openJoints.Clear();
+                state.openJoints.AddRange(openJoints);
                 continue;
             }
         }
@@ -314,7 +325,7 @@ public class DungeonMaker : MonoBehaviour {
                 .First(room=>room.hasStairs);
 
         foreach (JointMarkerData selected in openJointsThisRoom) {
-            if (!ValidateRoom(ref finalRoomSelected, selected, roomsOnFloor.SelectMany(list => list)))continue;
+            if (!HasMatchingJoint(finalRoomSelected, selected) || !ValidateRoom(ref finalRoomSelected, selected, roomsOnFloor.SelectMany(list => list)))continue;
             connections.Add(new RoomConnection(
                 roomsOnFloor.Last().GetRoomWithJoint(selected), 
                 finalRoomSelected,

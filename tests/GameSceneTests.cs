@@ -207,6 +207,28 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
+    public void WithOneWayDoorsTheDungeonTriesTheStartsAndTheZonesOtherJointsAndKeepsNoFailedAttempt()
+    {
+        StartRun();
+        foreach (var zone in new[] { "1", "2" })
+            foreach (var joint in Resources.LoadAll<GameObject>("Rooms/dungeon/" + zone).SelectMany(r => r.GetComponentsInChildren<JointMarker>()))
+                joint.wayIn = joint.name == "left";
+        UnityEngine.Random.InitState(2);   // the start and the first zone try a joint that fails first
+        FloorManager.instance.ToNextFloor();
+        Engine.Step(2);
+        // the start's joints that fail are logged as warnings; a zone tries its other end joints before that
+        Assert.Contains("Warning: DungeonMaker+RoomSelectFailureException", log.ToString());
+        Assert.DoesNotContain("No endJoint available", log.ToString());
+        log.GetStringBuilder().Clear();
+
+        var dungeon = FloorManager.instance.dungeonMaker.currentDungeon;
+        Assert.Equal(2, dungeon.rooms.Count);
+        Assert.Equal(new[] { 3, 3 }, dungeon.rooms.Select(zone => zone.Count));
+        Assert.Equal(5, dungeon.connections.Count);
+        Assert.All(Rooms().Where(r => r.GetComponentInChildren<ZoneOpenEvent>()), r => Assert.Equal(r.roomData.zoneIndex, r.GetComponentInChildren<ZoneOpenEvent>().zoneIndex));
+    }
+
+    [Fact]
     public void TheLichsRoomEndsTheRunThroughTheEndingBackToTheTitle()
     {
         Load(1, 63);
