@@ -10,6 +10,7 @@ public class DefenseListener : MonoBehaviour {
 		{
 			return;
 		}
+		stats.defenseEvent -= Emit;
 		stats.defenseEvent += Emit;
 	}
 

@@ -108,7 +108,7 @@ public class CombatTests : GameTest
         // (25 + 10 ice) * 0.9 on floor 0, a third through the guard; stun 10 * 2.5 in stamina.
         Assert.Equal(100f - 31.5f * 0.33f, girl.currentHP, 3);
         Assert.Equal(75f, girl.currentStamina, 3);
-        Assert.NotEqual(0, Active<SelfDisable>("defense"));
+        Assert.Equal(1, Active<SelfDisable>("defense"));
         Assert.True(InGameHUD.usedStaminaBars.ContainsKey(girl.transform));
         Assert.Equal(girl.transform, missile.transform.parent);
     }
