@@ -28,7 +28,7 @@ public class HitScanAttackListener : AttackListener {
 
     float Scan()
     {
-        RaycastHit2D[] hits = Physics2D.BoxCastAll(transform.position, Vector2.one * width * 0.5f, 0, transform.up);
+        RaycastHit2D[] hits = Physics2D.BoxCastAll(transform.position, Vector2.one * width * 0.5f, 0, transform.up, maxDistance);
         foreach (var hit in hits)
         {
             Collider2D col = hit.collider;

@@ -246,5 +246,10 @@ public class CombatTests : GameTest
         Engine.Step(10);
         Assert.False(bomb.gameObject.activeSelf);
         Assert.Contains(Object.FindObjectsOfType<ProjectileAttackListener>(), b => b.name.StartsWith("kaboom") && b.gameObject.activeSelf && ((Vector2)(b.transform.position - bomb.transform.position)).magnitude < 0.01f);
+
+        // Nothing past the beam's maxDistance, 20, is hit.
+        var far = Target(spawner.transform.position + spawner.transform.up * 22);
+        spawner.SpawnHitScan("beam");
+        Assert.False(far.triggered);
     }
 }

@@ -45,8 +45,8 @@ namespace UnityEngine
         public static Collider2D[] OverlapPointAll(Vector2 point) =>
             Overlap(new Shape(point, new[] { point }, 0f), DefaultRaycastLayers).ToArray();
 
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction) =>
-            Cast(origin, size, angle, direction.normalized, Far, DefaultRaycastLayers);
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Far) =>
+            Cast(origin, size, angle, direction.normalized, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask) =>
             Cast(start, Vector2.zero, 0f, (end - start).normalized, (end - start).magnitude, layerMask);
