@@ -229,6 +229,7 @@ public class Stats : MonoBehaviour
         {
             appliedBuffs.Remove(key);
         }
+        ApplyBuffs();
     }
     private void ApplyBuffs()
     {

@@ -57,4 +57,16 @@ public class RulesTests : GameTest
         KarmaManager.SpendLifeToken();
         Assert.Equal(0, KarmaManager.lifeToken);
     }
+
+    [Fact]
+    public void AnAccessoryTakenOffTakesItsBuffAlong()
+    {
+        var girl = StartRun();
+        float maxHP = girl.currentStats.maxHP;
+        var slot = girl.GetComponent<ItemSlot>();
+        slot.GetItem(ItemSpawner.instance.GetItem("headband").GetComponent<DroppedItem>());
+        Assert.Equal(maxHP * 0.5f, girl.currentStats.maxHP);
+        slot.EquipAccessory(null);
+        Assert.Equal(maxHP, girl.currentStats.maxHP);
+    }
 }
