@@ -27,7 +27,7 @@ public class ProjectileSpawnerInArea : ProjectileSpawner {
         maxDeg = (count - 1) * 0.5f * options[index].deltaAngle;
         for (int i = 0; i < count; i++)
         {
-            SpawnProjectileRecursive(options[index], 1, (Vector3)GetSpawnPosition() + Vector3.forward * transform.position.z, transform.rotation.eulerAngles.z);
+            SpawnProjectileRecursive(options[index], 1, (Vector3)GetSpawnPosition() + Vector3.forward * transform.position.z, transform.rotation.eulerAngles.z + i * options[index].deltaAngle);
         }
     }
 }

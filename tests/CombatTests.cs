@@ -252,4 +252,19 @@ public class CombatTests : GameTest
         spawner.SpawnHitScan("beam");
         Assert.False(far.triggered);
     }
+
+    [Fact]
+    public void AnAreaVolleySpreadsItsShotsAroundTheFacing()
+    {
+        World(1, 0);
+        var spawner = Make<ProjectileSpawnerInArea>(null, Spawn("skeleton", Vector3.zero).gameObject);
+        spawner.spawnPosition = Make<CircleCollider2D>();
+        spawner.spawnPosition.transform.position = new Vector3(5, 5, 0);
+        spawner.spawnPosition.isTrigger = true;
+        spawner.options = new[] { new ProjectileOption { projectileName = "bomb", shotCount = 3, deltaAngle = 10f } };
+        Engine.Step();
+        spawner.SpawnProjectileInArea(0);
+        var angles = Object.FindObjectsOfType<Bomb>().Select(b => Mathf.Round(Mathf.DeltaAngle(0f, b.transform.eulerAngles.z)));
+        Assert.Equal(new[] { -10f, 0f, 10f }, angles.OrderBy(a => a));
+    }
 }
