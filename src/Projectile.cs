@@ -110,7 +110,9 @@ public class Projectile : MonoBehaviour
         {
             MonoBehaviour target = other as MonoBehaviour;
             transform.parent = GetProperParent(target.transform);
-            GetComponent<Rigidbody2D>().simulated = false;
+            Rigidbody2D body = GetComponent<Rigidbody2D>();
+            if(body != null)
+            body.simulated = false;
             active = false;
             AttackDisable();
             CancelInvoke();

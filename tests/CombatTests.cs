@@ -267,4 +267,21 @@ public class CombatTests : GameTest
         var angles = Object.FindObjectsOfType<Bomb>().Select(b => Mathf.Round(Mathf.DeltaAngle(0f, b.transform.eulerAngles.z)));
         Assert.Equal(new[] { -10f, 0f, 10f }, angles.OrderBy(a => a));
     }
+
+    [Fact]
+    public void AShotWithoutItsOwnBodySticksToWhatItHitsAndGoes()
+    {
+        World(1, 0);
+        var shot = Make<CircleCollider2D>("shot");
+        shot.isTrigger = true;
+        var attack = shot.gameObject.AddComponent<ProjectileAttackListener>();
+        attack.attackName = "basic";
+        shot.gameObject.AddComponent<Projectile>().finishEffect = "";
+        attack.SetProjectile(Spawn("skeleton", new Vector3(9, 9, 0)));
+        var target = Target(Vector3.zero);
+        Engine.Step();
+        Assert.True(target.triggered);
+        Assert.Equal(target.transform, shot.transform.parent);
+        Assert.False(shot.gameObject.activeSelf);
+    }
 }
