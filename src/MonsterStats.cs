@@ -514,9 +514,17 @@ public class Stats : MonoBehaviour
 
         CallDamageEvent(adata.attacker, damage);
         currentHP -= damage;
-        if (currentHP < 0f)
+        if (currentHP < 1f)
         {
-            Die(adata);
+            if (GetComponent<StrongWill>() != null && GetComponent<StrongWill>().TryRevive())
+            {
+                currentHP = 1;
+            }
+            else
+            {
+                Die(adata);
+                return;
+            }
         }
         if (adata.stun > currentStats.maxStun)
         {

@@ -175,6 +175,21 @@ public class CombatTests : GameTest
         Assert.Equal(60, Object.FindObjectsOfType<Gold>().Length);
     }
 
+    [Fact]
+    public void ABlockedLethalHitIsSurvivedOnceWithStrongWillThenKillsWithNoGuardEffect()
+    {
+        var girl = StartRun();
+        girl.AddEffect("StrongWill");
+        InputFeed.Hold(0, "Evade");
+        Engine.Step(30);
+        var front = (Vector2)(girl.transform.position + girl.transform.up * 3);
+        Assert.Equal(AttackListener.AttackResultType.Blocked, girl.ApplyDamage(Hit(5000f, front)));
+        Assert.Equal(1f, girl.currentHP);
+        girl.ApplyDamage(Hit(5000f, front));
+        Assert.True(girl.dead);
+        Assert.Equal(1, Active<SelfDisable>("defense"));
+    }
+
     static HitTrigger Target(Vector3 at)
     {
         var target = Make<HitTrigger>();
