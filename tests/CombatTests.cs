@@ -108,7 +108,7 @@ public class CombatTests : GameTest
         // (25 + 10 ice) * 0.9 on floor 0, a third through the guard; stun 10 * 2.5 in stamina.
         Assert.Equal(100f - 31.5f * 0.33f, girl.currentHP, 3);
         Assert.Equal(75f, girl.currentStamina, 3);
-        Assert.NotEqual(0, Active<SelfDisable>("defense"));
+        Assert.Equal(1, Active<SelfDisable>("defense"));
         Assert.True(InGameHUD.usedStaminaBars.ContainsKey(girl.transform));
         Assert.Equal(girl.transform, missile.transform.parent);
     }
@@ -173,6 +173,21 @@ public class CombatTests : GameTest
         lich.ApplyDamage(Hit(5000f, new Vector2(0, 3)));
         Assert.True(lich.dead);
         Assert.Equal(60, Object.FindObjectsOfType<Gold>().Length);
+    }
+
+    [Fact]
+    public void ABlockedLethalHitIsSurvivedOnceWithStrongWillThenKillsWithNoGuardEffect()
+    {
+        var girl = StartRun();
+        girl.AddEffect("StrongWill");
+        InputFeed.Hold(0, "Evade");
+        Engine.Step(30);
+        var front = (Vector2)(girl.transform.position + girl.transform.up * 3);
+        Assert.Equal(AttackListener.AttackResultType.Blocked, girl.ApplyDamage(Hit(5000f, front)));
+        Assert.Equal(1f, girl.currentHP);
+        girl.ApplyDamage(Hit(5000f, front));
+        Assert.True(girl.dead);
+        Assert.Equal(1, Active<SelfDisable>("defense"));
     }
 
     static HitTrigger Target(Vector3 at)
@@ -246,5 +261,42 @@ public class CombatTests : GameTest
         Engine.Step(10);
         Assert.False(bomb.gameObject.activeSelf);
         Assert.Contains(Object.FindObjectsOfType<ProjectileAttackListener>(), b => b.name.StartsWith("kaboom") && b.gameObject.activeSelf && ((Vector2)(b.transform.position - bomb.transform.position)).magnitude < 0.01f);
+
+        // Nothing past the beam's maxDistance, 20, is hit.
+        var far = Target(spawner.transform.position + spawner.transform.up * 22);
+        spawner.SpawnHitScan("beam");
+        Assert.False(far.triggered);
+    }
+
+    [Fact]
+    public void AnAreaVolleySpreadsItsShotsAroundTheFacing()
+    {
+        World(1, 0);
+        var spawner = Make<ProjectileSpawnerInArea>(null, Spawn("skeleton", Vector3.zero).gameObject);
+        spawner.spawnPosition = Make<CircleCollider2D>();
+        spawner.spawnPosition.transform.position = new Vector3(5, 5, 0);
+        spawner.spawnPosition.isTrigger = true;
+        spawner.options = new[] { new ProjectileOption { projectileName = "bomb", shotCount = 3, deltaAngle = 10f } };
+        Engine.Step();
+        spawner.SpawnProjectileInArea(0);
+        var angles = Object.FindObjectsOfType<Bomb>().Select(b => Mathf.Round(Mathf.DeltaAngle(0f, b.transform.eulerAngles.z)));
+        Assert.Equal(new[] { -10f, 0f, 10f }, angles.OrderBy(a => a));
+    }
+
+    [Fact]
+    public void AShotWithoutItsOwnBodySticksToWhatItHitsAndGoes()
+    {
+        World(1, 0);
+        var shot = Make<CircleCollider2D>("shot");
+        shot.isTrigger = true;
+        var attack = shot.gameObject.AddComponent<ProjectileAttackListener>();
+        attack.attackName = "basic";
+        shot.gameObject.AddComponent<Projectile>().finishEffect = "";
+        attack.SetProjectile(Spawn("skeleton", new Vector3(9, 9, 0)));
+        var target = Target(Vector3.zero);
+        Engine.Step();
+        Assert.True(target.triggered);
+        Assert.Equal(target.transform, shot.transform.parent);
+        Assert.False(shot.gameObject.activeSelf);
     }
 }
