@@ -31,7 +31,9 @@ public class ShowUpEvent : EventObject {
         AudioSource source = GetComponent<AudioSource>();
         if (source != null)
             source.Play();
-        if (!reverse) {
+        if (reverse) {
+            CancelInvoke("OnTweenEnd");
+            objectToShow.SetActive(true);
             objectToShow.transform.DOLocalMoveZ(0, 1f).SetEase(Ease.OutElastic);
             GetComponent<Collider2D>().enabled = true;
         }

@@ -292,6 +292,9 @@ public class RoomEventTests : GameTest
         var wall = Event<ShowUpEvent>(Area("wall", null, Vector2.zero, Vector2.one, false), on);
         wall.objectToShow = Part("stones", new Vector3(0, 0, 4.1f), false);
         wall.GetComponent<Collider2D>().enabled = false;
+        var gate = Event<ShowUpEvent>(Area("gate", null, new Vector2(0, 20), Vector2.one, false), on);
+        gate.objectToShow = Part("bars", Vector3.zero);
+        gate.reverse = true;
         var shake = Event<ShakeEvent>(Part("shake", Vector3.zero), on);
         var room = Room("room", Vector3.zero);
         var vase = Event<ObjBreak>(Area("vase", room.transform, Vector2.zero, Vector2.one, false), on);
@@ -326,14 +329,22 @@ public class RoomEventTests : GameTest
         Assert.Equal(0f, wall.objectToShow.transform.localPosition.z);
         Engine.Step(60);
         Assert.True(poke.triggered && shake.triggered && !door.gameObject.activeSelf);
+        Assert.True(gate.triggered && !gate.objectToShow.activeSelf && !gate.GetComponent<Collider2D>().enabled);
         Assert.Equal(Vector3.forward, poke.spike.transform.localPosition);
         Assert.Equal(Vector3.zero, shake.transform.localPosition);
 
         up.Reset();
+        wall.Reset();
+        gate.Reset();
         Engine.Step(61);
         Assert.False(up.triggered || up.attackTrigger.activeSelf || on.triggered);
         Assert.Equal(Vector3.forward, up.spike.transform.localPosition);
         Assert.Equal(SpikeTrapEvent.EventType.Up, up.eventType);
+        // Reset undoes each: the wall sinks away, the gate's bars stand again.
+        Engine.Step(30);
+        Assert.False(wall.objectToShow.activeSelf || wall.GetComponent<Collider2D>().enabled || gate.triggered);
+        Assert.True(gate.objectToShow.activeSelf && gate.GetComponent<Collider2D>().enabled);
+        Assert.Equal(0f, gate.objectToShow.transform.localPosition.z);
     }
 
     [Fact]
