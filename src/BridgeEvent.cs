@@ -57,6 +57,7 @@ public class BridgeEvent : EventObject {
         // Reset mirrors TriggerEvent. Non-reverse bridges get the collider back at once, and
         // reverse bridges lose it after the 1 s swing.
         if (!reverse) {
+            CancelInvoke("OnTweenEnd");
             GetComponent<Collider2D>().enabled = true;
             if (activeWithCollider != null) {
                 activeWithCollider.SetActive(true);
