@@ -10,6 +10,7 @@ public class LightModifier : MonoBehaviour {
     private Light sun;
     private Color originalColor;
     private Color originalAmbient;
+    private Tween ambientFade;
 
     private void Start() {
         instance = this;
@@ -24,7 +25,7 @@ public class LightModifier : MonoBehaviour {
     /// </summary>
     private void FadeLightInstance() {
         sun.DOColor(Color.black, 2.0f);
-        DOTween.To(() => RenderSettings.ambientLight, (c) => RenderSettings.ambientLight = c
+        ambientFade = DOTween.To(() => RenderSettings.ambientLight, (c) => RenderSettings.ambientLight = c
         , Color.black, 2.0f).OnComplete(() => sun.enabled = false);
     }
 
@@ -36,11 +37,16 @@ public class LightModifier : MonoBehaviour {
     }
 
     /// <summary>
-    /// Puts back the colours captured in Start. It does nothing before any instance has started.
+    /// Stops a running fade, switches the sun back on and puts back the colours captured in Start.
+    /// It does nothing before any instance has started.
     /// </summary>
     public static void RestoreLight() {
         if (instance == null)
             return;
+        instance.sun.DOKill();
+        if (instance.ambientFade != null)
+            instance.ambientFade.Kill();
+        instance.sun.enabled = true;
         instance.sun.color = instance.originalColor;
         RenderSettings.ambientLight = instance.originalAmbient;
     }

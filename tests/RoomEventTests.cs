@@ -384,6 +384,7 @@ public class RoomEventTests : GameTest
     public void EventsShootExplodeDropLootWakeStatuesAndDimTheLightsButTheNearest()
     {
         StartGame();
+        var ambient = RenderSettings.ambientLight;
         var on = Make<TriggerObject>();
         on.triggered = true;
         var turret = Make<Stats>("turret");
@@ -426,5 +427,17 @@ public class RoomEventTests : GameTest
         Assert.Equal(2.2f, lights[0].GetComponentInChildren<Light>().intensity, 2);
         Assert.Equal(0f, lights[1].GetComponentInChildren<Light>().intensity);
         Assert.Single(Object.FindObjectsOfType<DroppedItem>(), d => d.key == "dagger" && d.transform.position.x > 50);
+
+        // Restoring after the fade, or halfway through another, brings the sun and the ambient light back for good.
+        var sun = Object.FindObjectOfType<LightModifier>().GetComponent<Light>();
+        Assert.False(sun.enabled);
+        LightModifier.RestoreLight();
+        Engine.Step(180);
+        Assert.True(sun.enabled && sun.color.Equals(Color.white) && RenderSettings.ambientLight.Equals(ambient));
+        LightModifier.FadeLight();
+        Engine.Step(60);
+        LightModifier.RestoreLight();
+        Engine.Step(180);
+        Assert.True(sun.enabled && sun.color.Equals(Color.white) && RenderSettings.ambientLight.Equals(ambient));
     }
 }
