@@ -8,8 +8,10 @@ public class PlateButtonEvent2 : EventObject {
     public bool onStep;
     public enum EventType { Always, Once }
     public EventType eventType;
+    int onPlate;
 
     public void OnTriggerEnter2D (Collider2D other) {
+        onPlate++;
         if (!onStep) {
             onStep = true;
             StartCoroutine (Activate ());
@@ -18,7 +20,7 @@ public class PlateButtonEvent2 : EventObject {
     }
 
     public void OnTriggerExit2D (Collider2D other) {
-        if (onStep) {
+        if (--onPlate == 0 && onStep) {
             onStep = false;
             StartCoroutine (Activate ());
         } else

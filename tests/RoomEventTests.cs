@@ -373,6 +373,16 @@ public class RoomEventTests : GameTest
         Assert.False(info.gameObject.activeSelf || step.triggered || plate.triggered);
         Assert.True(once.triggered);
         Assert.Equal(Vector3.zero, button.transform.localPosition);
+        // With a crate on it too, the plate stays down until the last one leaves.
+        var crate = Area("crate", null, new Vector2(0, 80), Vector2.one).AddComponent<Rigidbody2D>();
+        player.transform.position = sign.transform.position;
+        Engine.Step(5);
+        player.transform.position += Vector3.right * 5;
+        Engine.Step(5);
+        Assert.True(plate.triggered);
+        crate.transform.position = Vector3.right * 5;
+        Engine.Step(5);
+        Assert.False(plate.triggered);
 
         var move = Event<MovePlayerEvent>(new GameObject("move"));
         move.col = Area("arena", null, new Vector2(0, -50), Vector2.one * 4).GetComponent<BoxCollider2D>();
