@@ -182,6 +182,7 @@ public class CutsceneEvent : EventObject {
     {
         foreach (var x in characters)
         {
+            if (x.character == null) continue;
             x.character.SetTrigger(trigger);
         }
     }

@@ -154,6 +154,8 @@ public class CutsceneTests : GameTest
     {
         Load(1, 30);
         var cutscene = Cutscene("noSuchKey", out var trigger, out _);
+        // An entry with no character is passed over, as the end's animation trigger goes to the others.
+        cutscene.characters = cutscene.characters.Append(new CutsceneEvent.CharacterInCutscene { name = "Nobody" }).ToArray();
         trigger.triggered = true;
         Engine.Step(50);
         Assert.True(Pause.isGamePaused);
