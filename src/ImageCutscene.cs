@@ -38,6 +38,7 @@ public class ImageCutscene : MonoBehaviour {
             AfterCutscene.Invoke();
             AfterCutsceneEnd.Invoke();
             AfterSkip.Invoke();
+            cutsceneEnd = true;
             return;
         }        
         StartCoroutine(ShowImageCutscene());
@@ -78,6 +79,7 @@ public class ImageCutscene : MonoBehaviour {
             yield return new WaitForSeconds(4.5f);
         }
         yield return new WaitForSeconds(0.5f);
+        cutsceneEnd = true;
         StartCoroutine(FadeCutscene());
     }
 

@@ -210,6 +210,33 @@ public class CutsceneTests : GameTest
     }
 
     [Fact]
+    public void AnImageCutsceneThatEndedOrSteppedAsideTakesNoLaterCancel()
+    {
+        Load(0, 10);
+        var cut = Object.FindObjectOfType<ImageCutscene>();
+        int fired = 0;
+        cut.AfterCutscene.AddListener(() => fired++);
+        cut.AfterSkip.AddListener(() => fired++);
+        while (fired == 0)
+            Engine.Step();
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(2);
+        Assert.Equal(1, fired);
+
+        // Back from the game, one that steps aside at once fires its events only then.
+        Make<SceneLoader>();
+        var again = Make<Image>("again").gameObject.AddComponent<ImageCutscene>();
+        again.playOnlyInFirstScene = true;
+        again.dialogueImage = cut.dialogueImage;
+        again.dialogueText = cut.dialogueText;
+        again.AfterSkip.AddListener(() => fired++);
+        Engine.Step(2);
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(2);
+        Assert.Equal(2, fired);
+    }
+
+    [Fact]
     public void MenuPausesThePlayMenuOrContinueResumesAndMainMenuGoesToTheTitle()
     {
         Load(1, 30);
