@@ -154,6 +154,8 @@ public class CutsceneTests : GameTest
     {
         Load(1, 30);
         var cutscene = Cutscene("noSuchKey", out var trigger, out _);
+        // An entry with no character is passed over, as the end's animation trigger goes to the others.
+        cutscene.characters = cutscene.characters.Append(new CutsceneEvent.CharacterInCutscene { name = "Nobody" }).ToArray();
         trigger.triggered = true;
         Engine.Step(50);
         Assert.True(Pause.isGamePaused);
@@ -205,6 +207,33 @@ public class CutsceneTests : GameTest
         Engine.Step(100);
         Assert.Equal((1, 1, 1), (after, end, skipped));
         Assert.False(cut.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnImageCutsceneThatEndedOrSteppedAsideTakesNoLaterCancel()
+    {
+        Load(0, 10);
+        var cut = Object.FindObjectOfType<ImageCutscene>();
+        int fired = 0;
+        cut.AfterCutscene.AddListener(() => fired++);
+        cut.AfterSkip.AddListener(() => fired++);
+        while (fired == 0)
+            Engine.Step();
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(2);
+        Assert.Equal(1, fired);
+
+        // Back from the game, one that steps aside at once fires its events only then.
+        Make<SceneLoader>();
+        var again = Make<Image>("again").gameObject.AddComponent<ImageCutscene>();
+        again.playOnlyInFirstScene = true;
+        again.dialogueImage = cut.dialogueImage;
+        again.dialogueText = cut.dialogueText;
+        again.AfterSkip.AddListener(() => fired++);
+        Engine.Step(2);
+        InputFeed.Press(0, "Cancel");
+        Engine.Step(2);
+        Assert.Equal(2, fired);
     }
 
     [Fact]

@@ -292,6 +292,9 @@ public class RoomEventTests : GameTest
         var wall = Event<ShowUpEvent>(Area("wall", null, Vector2.zero, Vector2.one, false), on);
         wall.objectToShow = Part("stones", new Vector3(0, 0, 4.1f), false);
         wall.GetComponent<Collider2D>().enabled = false;
+        var gate = Event<ShowUpEvent>(Area("gate", null, new Vector2(0, 20), Vector2.one, false), on);
+        gate.objectToShow = Part("bars", Vector3.zero);
+        gate.reverse = true;
         var shake = Event<ShakeEvent>(Part("shake", Vector3.zero), on);
         var room = Room("room", Vector3.zero);
         var vase = Event<ObjBreak>(Area("vase", room.transform, Vector2.zero, Vector2.one, false), on);
@@ -326,14 +329,22 @@ public class RoomEventTests : GameTest
         Assert.Equal(0f, wall.objectToShow.transform.localPosition.z);
         Engine.Step(60);
         Assert.True(poke.triggered && shake.triggered && !door.gameObject.activeSelf);
+        Assert.True(gate.triggered && !gate.objectToShow.activeSelf && !gate.GetComponent<Collider2D>().enabled);
         Assert.Equal(Vector3.forward, poke.spike.transform.localPosition);
         Assert.Equal(Vector3.zero, shake.transform.localPosition);
 
         up.Reset();
+        wall.Reset();
+        gate.Reset();
         Engine.Step(61);
         Assert.False(up.triggered || up.attackTrigger.activeSelf || on.triggered);
         Assert.Equal(Vector3.forward, up.spike.transform.localPosition);
         Assert.Equal(SpikeTrapEvent.EventType.Up, up.eventType);
+        // Reset undoes each: the wall sinks away, the gate's bars stand again.
+        Engine.Step(30);
+        Assert.False(wall.objectToShow.activeSelf || wall.GetComponent<Collider2D>().enabled || gate.triggered);
+        Assert.True(gate.objectToShow.activeSelf && gate.GetComponent<Collider2D>().enabled);
+        Assert.Equal(0f, gate.objectToShow.transform.localPosition.z);
     }
 
     [Fact]
@@ -362,6 +373,16 @@ public class RoomEventTests : GameTest
         Assert.False(info.gameObject.activeSelf || step.triggered || plate.triggered);
         Assert.True(once.triggered);
         Assert.Equal(Vector3.zero, button.transform.localPosition);
+        // With a crate on it too, the plate stays down until the last one leaves.
+        var crate = Area("crate", null, new Vector2(0, 80), Vector2.one).AddComponent<Rigidbody2D>();
+        player.transform.position = sign.transform.position;
+        Engine.Step(5);
+        player.transform.position += Vector3.right * 5;
+        Engine.Step(5);
+        Assert.True(plate.triggered);
+        crate.transform.position = Vector3.right * 5;
+        Engine.Step(5);
+        Assert.False(plate.triggered);
 
         var move = Event<MovePlayerEvent>(new GameObject("move"));
         move.col = Area("arena", null, new Vector2(0, -50), Vector2.one * 4).GetComponent<BoxCollider2D>();
@@ -373,6 +394,7 @@ public class RoomEventTests : GameTest
     public void EventsShootExplodeDropLootWakeStatuesAndDimTheLightsButTheNearest()
     {
         StartGame();
+        var ambient = RenderSettings.ambientLight;
         var on = Make<TriggerObject>();
         on.triggered = true;
         var turret = Make<Stats>("turret");
@@ -415,5 +437,17 @@ public class RoomEventTests : GameTest
         Assert.Equal(2.2f, lights[0].GetComponentInChildren<Light>().intensity, 2);
         Assert.Equal(0f, lights[1].GetComponentInChildren<Light>().intensity);
         Assert.Single(Object.FindObjectsOfType<DroppedItem>(), d => d.key == "dagger" && d.transform.position.x > 50);
+
+        // Restoring after the fade, or halfway through another, brings the sun and the ambient light back for good.
+        var sun = Object.FindObjectOfType<LightModifier>().GetComponent<Light>();
+        Assert.False(sun.enabled);
+        LightModifier.RestoreLight();
+        Engine.Step(180);
+        Assert.True(sun.enabled && sun.color.Equals(Color.white) && RenderSettings.ambientLight.Equals(ambient));
+        LightModifier.FadeLight();
+        Engine.Step(60);
+        LightModifier.RestoreLight();
+        Engine.Step(180);
+        Assert.True(sun.enabled && sun.color.Equals(Color.white) && RenderSettings.ambientLight.Equals(ambient));
     }
 }
