@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
+using System.Linq;
 using DDDControl;
 
 public class Pause : MonoBehaviour
@@ -92,7 +93,7 @@ public class Pause : MonoBehaviour
 
     public static Pause SetUpPauseScreen()
     {
-        var existing = Resources.FindObjectsOfTypeAll<Pause>();
+        var existing = Resources.FindObjectsOfTypeAll<Pause>().Where(p => p.gameObject.scene.IsValid()).ToArray();
         if (existing.Length != 0) return existing[0];
 
         GameObject pauseObj = Resources.Load<GameObject>("Pause");

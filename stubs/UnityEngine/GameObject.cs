@@ -25,6 +25,7 @@ namespace UnityEngine
         }
 
         public Transform transform => tf;
+        public SceneManagement.Scene scene => live ? SceneManagement.SceneManager.GetActiveScene() : default;   // an asset has none
 
         // Active if it and all its parents are, ignoring liveness (prefab assets use it for GetComponentInChildren).
         internal bool ActiveChain => activeSelf && (tf.parent == null || tf.parent.gameObject.ActiveChain);

@@ -7,6 +7,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
