@@ -30,8 +30,6 @@ public class CameraFollowPlayer : MonoBehaviour {
 			// The pull grows with the distance past maxDist. Multiplying deltaTime by 60 makes the
 			// step per frame at 60 fps.
 			currentVelocity += diff * v.normalized * accelerate * (Time.deltaTime * 60);
-		} else {
-			currentVelocity *= Mathf.Pow(drag, Time.deltaTime);
 		}
 
 		currentVelocity *= Mathf.Pow (drag, Time.deltaTime);

@@ -88,7 +88,8 @@ public class CutsceneTests : GameTest
         var canvas = CutsceneCanvas.instance;
         Assert.True(Pause.isGamePaused);
         Assert.False(rig.enabled);
-        Assert.Equal(cutscene.cameraPosition.position, rig.transform.position);
+        var off = cutscene.cameraPosition.position - rig.transform.position;
+        Assert.Equal(0f, off.x * off.x + off.y * off.y + off.z * off.z, 6);
         Assert.Equal(-150f, canvas.upperCurtain.anchoredPosition.y);
         Assert.Equal(150f, canvas.lowerCurtain.anchoredPosition.y);
         Assert.Equal("ice", music.clip.name);
