@@ -64,11 +64,11 @@ public static class AreaCalculater {
     }
 
     public static float GetBoxArea (BoxCollider2D col) {
-        return col.size.x * col.size.y * col.transform.localScale.x;
+        return col.size.x * col.size.y * col.transform.lossyScale.x * col.transform.lossyScale.y;
     }
 
     public static float GetCircleArea (CircleCollider2D col) {
-        return Mathf.PI * col.radius * col.radius;
+        return Mathf.PI * col.radius * col.radius * col.transform.lossyScale.x * col.transform.lossyScale.y;
     }
 
     public static Collider2D GetRandomCollider (IEnumerable<Collider2D> cols) {

@@ -15,9 +15,9 @@ public class JiggleBonePhysics : MonoBehaviour {
 
     /// <summary>
     /// Pushes the body against the parent's acceleration, taken from the change of velocity between
-    /// frames, so the part swings back when the parent speeds up or stops.
+    /// physics steps, so the part swings back when the parent speeds up or stops.
     /// </summary>
-    void Update() {
+    void FixedUpdate() {
         // Paused frames have zero deltaTime and would divide by zero below.
         if (Time.deltaTime == 0f) {
             return;

@@ -39,10 +39,11 @@ public class KarmaManager
 		float toNextToken = GetKarmaToNextToken();
 
 		_karmaGathered += value;
-		if (_karmaGathered >= toNextToken)
+		while (_karmaGathered >= toNextToken)
 		{
 			lifeTokenTotal++;
 			_karmaGathered -= toNextToken;
+			toNextToken = GetKarmaToNextToken();
 		}
 
 		OnKarmaChanges?.Invoke();

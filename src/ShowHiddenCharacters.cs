@@ -43,4 +43,9 @@ public class ShowHiddenCharacters : MonoBehaviour {
         Graphics.SetRenderTarget(bloomRT0.colorBuffer, renderTexture.depthBuffer);
         Graphics.Blit(renderTexture, effectMaterial, 1);
     }
+
+    void OnDestroy() {
+        renderTexture.Release();
+        bloomRT0.Release();
+    }
 }

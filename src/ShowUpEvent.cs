@@ -33,6 +33,7 @@ public class ShowUpEvent : EventObject {
             source.Play();
         if (reverse) {
             CancelInvoke("OnTweenEnd");
+            objectToShow.transform.DOKill();
             objectToShow.SetActive(true);
             objectToShow.transform.DOLocalMoveZ(0, 1f).SetEase(Ease.OutElastic);
             GetComponent<Collider2D>().enabled = true;

@@ -36,6 +36,7 @@ namespace DDDUI {
             }
             if(stat.currentHP <= 0 || stat.currentStats.maxHP == 0) {
                 SelfDestroy();
+                return;
             }
             bar.localScale = new Vector3(Mathf.Max(0, stat.currentHP / stat.currentStats.maxHP), 1f, 1f);
             if(followTarget) {

@@ -96,6 +96,7 @@ namespace DDDUI
             if (target == null)
             {
                 StopTouchItem();                
+                return;
             }
             FollowTarget();
             if (grabbing)

@@ -81,6 +81,7 @@ namespace UnityEngine
         public RenderBuffer colorBuffer { get { return default; } }
         public RenderBuffer depthBuffer { get { return default; } }
         public bool Create() { return true; }
+        public void Release() { }
         public void DiscardContents() { }
     }
 
