@@ -20,7 +20,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         const int DefaultRaycastLayers = ~(1 << 2);
-        const float Far = 100000f;
 
         // Pairs of colliders in contact at the last step; true for trigger contacts.
         static readonly Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
@@ -45,7 +44,7 @@ namespace UnityEngine
         public static Collider2D[] OverlapPointAll(Vector2 point) =>
             Overlap(new Shape(point, new[] { point }, 0f), DefaultRaycastLayers).ToArray();
 
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Far) =>
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance) =>
             Cast(origin, size, angle, direction.normalized, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask) =>
