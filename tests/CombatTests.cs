@@ -41,7 +41,7 @@ public class CombatTests : GameTest
         Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy && c.name.StartsWith(name));
 
     [Fact]
-    public void J10_ThePlayersSlashHurtsKnocksDownAndKillsASkeletonThatLeavesGoldKarmaAndTheKill()
+    public void ThePlayersSlashHurtsKnocksDownAndKillsASkeletonThatLeavesGoldKarmaAndTheKill()
     {
         var girl = StartRun();
         var skeleton = Spawn("skeleton", girl.transform.position + Vector3.up * 1.5f);

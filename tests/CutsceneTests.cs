@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using static CutsceneElement.Action;
 
-// Cutscenes (J14) and the pause screen (J15) in the host's game scene, and the rules they rest on:
+// Cutscenes and the pause screen in the host's game scene, and the rules they rest on:
 // typing jumps over tags, the dialogue is picked by key.
 public class CutsceneTests : GameTest
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J19: the data tables load through the game's DB classes, and CSVLoader.ToCSV is their inverse.
+// The data tables load through the game's DB classes, and CSVLoader.ToCSV is their inverse.
 public class DataTests : GameTest
 {
     [Fact]

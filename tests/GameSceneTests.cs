@@ -21,7 +21,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void J7_TheRunStartsOnTheTutorialFloorWithThePlayerItsHudMusicAndCamera()
+    public void TheRunStartsOnTheTutorialFloorWithThePlayerItsHudMusicAndCamera()
     {
         var girl = StartRun();
 
@@ -50,7 +50,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void J8_ThePlayerWalksRollsGuardsChargesSwapsWeaponsAndDrinksAPotion()
+    public void ThePlayerWalksRollsGuardsChargesSwapsWeaponsAndDrinksAPotion()
     {
         var girl = StartRun();
         var slot = girl.GetComponent<ItemSlot>();
@@ -100,7 +100,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void J13_TheStairsLeadToTheNextFloorWithTheCameraAndTheResultScreenContinuesRetriesOrLeaves()
+    public void TheStairsLeadToTheNextFloorWithTheCameraAndTheResultScreenContinuesRetriesOrLeaves()
     {
         Load(1, 3);
         var girl = PlayerStatus.instance.playerStats[0];
@@ -150,7 +150,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void J21_KarmaMeterPotionIconsColourRingAndItemRingShowThePlayer()
+    public void KarmaMeterPotionIconsColourRingAndItemRingShowThePlayer()
     {
         var girl = StartRun();
         KarmaManager.instance.AddKarma(250);

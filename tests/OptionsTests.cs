@@ -11,7 +11,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-// J16-J20: language, graphics options, achievements and stats, data export, music.
+// Language, graphics options, achievements and stats, data export, music.
 public class OptionsTests : GameTest
 {
     // The language and screen outlive a scene: leave them as a first start has them.

@@ -3,7 +3,7 @@ using Rewired;
 using UnityEngine;
 using Xunit;
 
-// Rooms lock, spawn, wait for the kills and open (J11); their triggers and events (J12).
+// Rooms lock, spawn, wait for the kills and open; their triggers and events.
 public class RoomEventTests : GameTest
 {
     static PlayerControl StartGame()

@@ -2,8 +2,8 @@ using DDDControl;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on: room events wait for all their triggers, karma buys life tokens,
-// Stats applies the damage formula, guards and deaths.
+// The rules the other tests rest on: room events wait for all their triggers, karma buys life tokens,
+// an accessory taken off takes its buff along.
 public class RulesTests : GameTest
 {
     [Fact]
