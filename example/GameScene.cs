@@ -26,8 +26,8 @@ public static class GameScene
 
         // The start room is centred on the origin.
         var spawner = New("PlayerSpawner").AddComponent<PlayerSpawner>();
-        spawner.spawnPositions = new Transform[4];
-        for (int i = 0; i < 4; i++)
+        spawner.spawnPositions = new Transform[PlayerManager.maxPlayers];
+        for (int i = 0; i < PlayerManager.maxPlayers; i++)
         {
             spawner.spawnPositions[i] = New("spawn" + i, spawner.transform).transform;
             spawner.spawnPositions[i].position = new Vector3(i % 2 - 0.5f, i / 2 - 0.5f, 0);
@@ -65,8 +65,8 @@ public static class GameScene
         var canvas = UI("Canvas", null);
         canvas.AddComponent<Canvas>();
         var hud = UI("InGameHUD", canvas.transform).AddComponent<InGameHUD>();
-        hud.huds = new PlayerHUD[4];
-        for (int i = 0; i < 4; i++)
+        hud.huds = new PlayerHUD[PlayerManager.maxPlayers];
+        for (int i = 0; i < PlayerManager.maxPlayers; i++)
             hud.huds[i] = PlayerHud(i, hud.transform);
 
         var karma = UI("KarmaMeter", canvas.transform).AddComponent<KarmaMeter>();
