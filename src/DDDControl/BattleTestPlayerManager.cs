@@ -20,7 +20,7 @@ namespace DDDControl
             {
                 base.OnEnable();
             }
-            Player p = new Player((Rewired.ReInput.players.GetPlayer(playerId)));
+            Player p = new Player(Rewired.ReInput.players.GetPlayer(playerId));
             if (ProfileManager.profiles.Count == 0)
                 ProfileManager.profiles.Add(new Profile("TEMP"));
 

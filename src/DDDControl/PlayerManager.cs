@@ -120,11 +120,11 @@ namespace DDDControl
 
         public void WaitForPlayerJoin()
         {
-            foreach (var playerr in ReInput.players.GetPlayers(false))
+            foreach (var input in ReInput.players.GetPlayers(false))
             {
-                if (JoinButtonWasPressedOnListener(playerr) && players.Count() <= maxPlayers)
+                if (JoinButtonWasPressedOnListener(input) && players.Count() <= maxPlayers)
                 {
-                    CreatePlayer(playerr);
+                    CreatePlayer(input);
                 }
             }
         }
@@ -170,8 +170,7 @@ namespace DDDControl
 
         void OnDeviceDetached(ControllerStatusChangedEventArgs e)
         {
-            IEnumerable<Rewired.Player> players = ReInput.players.GetPlayers(false);
-            foreach (Rewired.Player player in players)
+            foreach (Rewired.Player player in ReInput.players.GetPlayers(false))
             {
                 if (player.controllers.ContainsController<Controller>(e.controllerId))
                 {

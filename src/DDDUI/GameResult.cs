@@ -50,7 +50,7 @@ namespace DDDUI {
 
             for(int i = 0; i < stageIcons.Length; i++) {
                 if(i == progress.clearedStages.Count && i != stageIcons.Length) {
-                    GameObject crossInstance = (GameObject)Instantiate(cross);
+                    GameObject crossInstance = Instantiate(cross);
                     crossInstance.transform.SetParent(stageIcons[i].transform, false);
                     crossInstance.transform.localPosition = Vector3.zero;
                     iTween.ScaleFrom(crossInstance, iTween.Hash(

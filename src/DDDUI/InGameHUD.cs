@@ -79,11 +79,11 @@ namespace DDDUI
 
         void LoadHPPrefab()
         {
-            hpBarPrefab = Resources.Load<GameObject>("HPbar") as GameObject;
+            hpBarPrefab = Resources.Load<GameObject>("HPbar");
         }
         void LoadStaminaPrefab()
         {
-            staminaBarPrefab = Resources.Load<GameObject>("StaminaBar") as GameObject;
+            staminaBarPrefab = Resources.Load<GameObject>("StaminaBar");
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace DDDUI
 
         void InstantiateInfo()
         {
-            infos = new PlayerInfo[4];
+            infos = new PlayerInfo[DDDControl.PlayerManager.maxPlayers];
             for (int i = 0; i < infos.Length; i++)
             {
                 var info = Instantiate(Resources.Load<GameObject>("playerInfo"));

@@ -42,7 +42,7 @@ namespace DDDUI
             // Polls for joining devices every frame. A join arrives through JoinListener.
             PlayerManager.instance.WaitForPlayerJoin();
             bool noJoin = true;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < PlayerManager.maxPlayers; i++)
             {
                 if (PlayerManager.GetAction(i) != null)
                 {

@@ -113,7 +113,7 @@ namespace DDDUI
                 if (usedProfile || ProfileManager.profiles.Count == 0)
                 {
                     // A used or missing profile shakes the panel instead of advancing.
-                    iTween.ShakePosition(gameObject, (Vector3)(Vector2.one * 0.2f), 0.3f);
+                    iTween.ShakePosition(gameObject, Vector2.one * 0.2f, 0.3f);
                     return;
                 }
 

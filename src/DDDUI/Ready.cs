@@ -26,7 +26,6 @@ namespace DDDUI
             player = _player;
             listComponent = list;
 
-            Rewired.Player ip = player.control;
             text.SetDeviceType(player.control);
             // Registers readiness with the PlayerList above it, which may start the countdown.
             GetComponentInParent<PlayerList>().SetReady(player);
