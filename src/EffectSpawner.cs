@@ -66,11 +66,11 @@ public class EffectSpawner : MonoBehaviour {
 		effectPool[effectName].RemoveAll (effect => effect == null);
 		if(effectPool [effectName].Exists (effect => !effect.activeSelf))
 		{
-			var s = effectPool [effectName].Find (effect => !effect.activeSelf);
+			var freeEffect = effectPool [effectName].Find (effect => !effect.activeSelf);
 			// A reused object comes back under the spawner but still inactive; the caller
 			// activates it.
-			s.transform.parent = this.transform;
-			return s;
+			freeEffect.transform.parent = this.transform;
+			return freeEffect;
 		}
 		GameObject toLoad = Resources.Load<GameObject> ("Prefabs/Effects/" + effectName);
 		// Instantiate keeps the prefab's active state, so unlike a reused object this one may

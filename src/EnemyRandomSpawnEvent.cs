@@ -33,7 +33,7 @@ public class EnemyRandomSpawnEvent : EventObject
         // their cost times max covers it.
         var totalCost = (float)size;
 
-        var data = EnemySpawnDB.list.Where(d => d.floor == FloorManager.instance.currentFloorName).OrderBy(e => UnityEngine.Random.Range(0f, 1f)); ;
+        var data = EnemySpawnDB.list.Where(d => d.floor == FloorManager.instance.currentFloorName).OrderBy(e => UnityEngine.Random.Range(0f, 1f));
         if (EnemyCandidates != null && EnemyCandidates.Length > 0)
         {
             // 후보가 있으면 Candidate에 들어간 것만 가져옵니다.
@@ -41,10 +41,10 @@ public class EnemyRandomSpawnEvent : EventObject
         }
 
         var picked = new List<SpawnData>();
-        foreach (var x in data)
+        foreach (var spawn in data)
         {
-            picked.Add(x);
-            totalCost -= x.cost * x.max;
+            picked.Add(spawn);
+            totalCost -= spawn.cost * spawn.max;
             if (totalCost <= 0f) break;
         }
 
@@ -52,11 +52,11 @@ public class EnemyRandomSpawnEvent : EventObject
         // The second pass spends size times factor, and each type is capped at max times factor
         // copies. With size 10 and two players (factor 1.5), the budget is 15, and a type with max
         // 2 may appear 3 times.
-        var size2 = size * factor;
+        var budget = size * factor;
         int tryCount = 0;
         // The 100-draw cap ends the loop even when every picked type is at its cap. The last pick
-        // may overshoot the budget, since only size2 > 0 is checked.
-        while(size2 > 0 && tryCount < 100)
+        // may overshoot the budget, since only budget > 0 is checked.
+        while(budget > 0 && tryCount < 100)
         {
             tryCount++;
             // Needs at least one spawn entry left for the current floor after filtering.
@@ -67,7 +67,7 @@ public class EnemyRandomSpawnEvent : EventObject
             {
                 continue;
             }
-            size2 -= selected.cost;
+            budget -= selected.cost;
             enemies.Add(selected);
         }
         Debug.Log("tryCount : " + tryCount);
@@ -98,19 +98,18 @@ public class EnemyRandomSpawnEvent : EventObject
 
     Vector3 GetSpawnPosition()
     {
-        var rand = AreaCalculater.GetRandomPoint(cols);
-        return rand;
+        return AreaCalculater.GetRandomPoint(cols);
     }
 
     GameObject SpawnEnemy(string enemyName, Vector3 position)
     {
-        var go = Resources.Load<GameObject>(enemyName);
+        var prefab = Resources.Load<GameObject>(enemyName);
 
-        var go2 = Instantiate(go, position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0f, 360f)));
+        var enemy = Instantiate(prefab, position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0f, 360f)));
         // Needs a RoomComponent on this object or an ancestor; enemies become children of that
         // room.
-        go2.transform.SetParent(GetComponentInParent<RoomComponent>().transform);
-        return go2;
+        enemy.transform.SetParent(GetComponentInParent<RoomComponent>().transform);
+        return enemy;
     }
 
     void DeliverEnemyDataToTrigger(List<GameObject> spawnedEnemy)

@@ -9,7 +9,7 @@ public class EnemySpawnEvent : EventObject
 
     public bool spawnInArea;
 
-    private System.Collections.Generic.IEnumerable<Collider2D> cols;
+    private IEnumerable<Collider2D> cols;
     public CheckEnemyDeathTrigger checkTrigger;
 
     private void Awake()
@@ -37,8 +37,7 @@ public class EnemySpawnEvent : EventObject
             // i goes to spawnPositions[i].
             if (spawnInArea)
             {
-                var rand = AreaCalculater.GetRandomPoint(cols);
-                spawned.Add(SpawnEnemy(enemyList[i].name, rand));
+                spawned.Add(SpawnEnemy(enemyList[i].name, AreaCalculater.GetRandomPoint(cols)));
             }
             else
             {
@@ -58,10 +57,9 @@ public class EnemySpawnEvent : EventObject
     /// </summary>
     GameObject SpawnEnemy(string enemyName, Vector3 position)
     {
-        var go = Resources.Load<GameObject>(enemyName);
+        var prefab = Resources.Load<GameObject>(enemyName);
 
-        var go2 = Instantiate(go, position, Quaternion.Euler(0,0,Random.Range(0f, 360f)));
-        return go2;
+        return Instantiate(prefab, position, Quaternion.Euler(0,0,Random.Range(0f, 360f)));
     }
 
     void DeliverEnemyDataToTrigger(List<GameObject> spawnedEnemy)

@@ -121,16 +121,16 @@ public class ItemSpawnEvent : EventObject {
         }
     }
 
-    protected float SpawnItem(string spawnData)
+    protected float SpawnItem(string key)
     {
         // Gold goes through EffectSpawner with a 0.01 s gap; other items wait 0.1 s.
-        if(spawnData == "gold")
+        if(key == "gold")
         {
             EffectSpawner.instance.SetGolds(AreaCalculater.GetRandomPoint(collider, testCollide), 1);
             return 0.01f;
         }
 
-        var item = ItemSpawner.instance.GetItem(spawnData);
+        var item = ItemSpawner.instance.GetItem(key);
         // Items become children of the enclosing room when there is one.
         var room = GetComponentInParent<RoomComponent>();
         if (room != null)
@@ -146,30 +146,30 @@ public class ItemSpawnEvent : EventObject {
 
     protected float SpawnWeapon()
     {
-        var p = ItemSpawner.instance.GetWeapon();
+        var weapon = ItemSpawner.instance.GetWeapon();
         var room = GetComponentInParent<RoomComponent>();
         if (room != null)
         {
-            p.transform.SetParent(room.transform);
+            weapon.transform.SetParent(room.transform);
         }
         var point = AreaCalculater.GetRandomPoint(collider, testCollide);
-        p.transform.position = point;
-        p.SetActive(true);
+        weapon.transform.position = point;
+        weapon.SetActive(true);
 
         return 0.1f;
     }
 
     protected float SpawnAccessory()
     {
-        var p = ItemSpawner.instance.GetAccessory();
+        var accessory = ItemSpawner.instance.GetAccessory();
         var room = GetComponentInParent<RoomComponent>();
         if (room != null)
         {
-            p.transform.SetParent(room.transform);
+            accessory.transform.SetParent(room.transform);
         }
         var point = AreaCalculater.GetRandomPoint(collider, testCollide);
-        p.transform.position = point;
-        p.SetActive(true);
+        accessory.transform.position = point;
+        accessory.SetActive(true);
 
         return 0.1f;
     }

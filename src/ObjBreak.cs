@@ -18,13 +18,13 @@ public class ObjBreak : EventObject {
 
     private IEnumerator SwapObject() {
         yield return new WaitForEndOfFrame();
-        GameObject obj = GameObject.Instantiate(brokenObject,
+        GameObject brokenCopy = GameObject.Instantiate(brokenObject,
             gameObject.transform.position, gameObject.transform.rotation);
         RoomComponent room = GetComponentInParent<RoomComponent>();
         // The broken copy joins the enclosing room if there is one, otherwise it stays at scene
         // root.
         if (room != null)
-            obj.transform.SetParent(room.transform);
+            brokenCopy.transform.SetParent(room.transform);
 
         // Only the children and this object's 2D colliders are turned off. The object itself stays
         // active.

@@ -23,13 +23,13 @@ public class PlayerSpawner : MonoBehaviour {
             Debug.Log("Make playable character " + player.playerIndex);
             
             GameObject prefab = Resources.Load<GameObject>("Prefabs/Characters/Girl");
-            GameObject playableCharacter = Instantiate(prefab, spawnPositions[player.playerIndex].position, Quaternion.identity) as GameObject;
+            GameObject playableCharacter = Instantiate(prefab, spawnPositions[player.playerIndex].position, Quaternion.identity);
             PlayerControl pc = playableCharacter.GetComponent<PlayerControl>();
             pc.playerInput = player.playerIndex;
             PlayerStatus.instance.SetPlayerStatus(playableCharacter.GetComponent<Stats>(), player.playerIndex);
-            var panel = playableCharacter.GetComponent<Stats>();
-            panel.SetSkills(player.profile.skills);
-            panel.resetCurrentStats();
+            var stats = playableCharacter.GetComponent<Stats>();
+            stats.SetSkills(player.profile.skills);
+            stats.resetCurrentStats();
         }
     }
 }

@@ -83,7 +83,7 @@ public class SpawnMonsterInAnimation : MonoBehaviour
         return (thisCount < maxCount);
     }
 
-    string GetMonsterIndex()
+    string GetMonsterName()
     {
         var canSpawn = monsterPrefabs.Select(go => go.name).Where(CanSpawnMore);
         return canSpawn.OrderBy(o => Random.Range(0f, 1f)).First();
@@ -96,7 +96,7 @@ public class SpawnMonsterInAnimation : MonoBehaviour
         {
             try
             {
-                monsterName = GetMonsterIndex();
+                monsterName = GetMonsterName();
             }
             catch (System.Exception e)
             {

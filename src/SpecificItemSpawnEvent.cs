@@ -13,21 +13,21 @@ public class SpecificItemSpawnEvent : EventObject {
         alreadyHappened = true;
     }
 
-    protected float SpawnItem(string spawnData) {
-        if(spawnData == "gold") {
+    protected float SpawnItem(string key) {
+        if(key == "gold") {
             EffectSpawner.instance.SetGolds(AreaCalculater.GetRandomPoint(collider, true), 1);
             return 0.01f;
         }
         else {
             GameObject item;
-            if(WeaponDB.dictionary.Any((data) => (data.Key == spawnData))) {
+            if(WeaponDB.dictionary.Any((data) => (data.Key == key))) {
                 int floorNum = FloorManager.instance.FloorNum;
-                item = ItemSpawner.instance.GetItem(spawnData, floorNum);
+                item = ItemSpawner.instance.GetItem(key, floorNum);
             }
             else { 
-                item = ItemSpawner.instance.GetItem(spawnData, 0);
+                item = ItemSpawner.instance.GetItem(key, 0);
             }
-            Vector3 itemPos = (Vector3)AreaCalculater.GetRandomPoint(collider, true);
+            Vector3 itemPos = AreaCalculater.GetRandomPoint(collider, true);
             item.transform.position = itemPos;
             item.SetActive(true);
             return 0.1f;
