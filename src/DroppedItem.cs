@@ -124,10 +124,10 @@ public class DroppedItem : MonoBehaviour {
                 var slot = player.GetComponent<ItemSlot> ();
                 var gold = PlayerStatus.instance.playerGolds[player.playerInput];
 
-                var target1 = !slot.IsPotionMax ();
-                var target2 = gold >= cost;
+                var hasRoom = !slot.IsPotionMax ();
+                var canAfford = gold >= cost;
 
-                return target1 && target2;
+                return hasRoom && canAfford;
             }
         }
 
@@ -164,9 +164,7 @@ public class DroppedItem : MonoBehaviour {
             get {
                 var gold = PlayerStatus.instance.playerGolds[player.playerInput];
 
-                var target = gold >= cost;
-
-                return target;
+                return gold >= cost;
             }
         }
 

@@ -82,8 +82,8 @@ public class FinalAchievementEvent : EventObject {
     //무기는 하나만 사용하기
     private void CheckOneWeapon() {
         // Counts keys in killCount, not kills. Exactly one key grants it; zero keys does not.
-        int kills = PlayerStatus.instance.progress.killCount.Keys.Count;
-        if (kills == 1) {
+        int weaponCount = PlayerStatus.instance.progress.killCount.Keys.Count;
+        if (weaponCount == 1) {
             Achievement.SetAchivement("oneweapon");
         }
     }

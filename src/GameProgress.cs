@@ -48,7 +48,7 @@ public class GameProgress : MonoBehaviour {
 
         lastState.karmaState = KarmaManager.SaveState ();
 
-        lastState.inventories = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.Select (PlayerStatus.instance.inventories, i => i == null ? null : i.Clone));
+        lastState.inventories = PlayerStatus.instance.inventories.Select (i => i == null ? null : i.Clone).ToArray ();
         lastState.playerGolds = (int[]) PlayerStatus.instance.playerGolds.Clone ();
         lastState.killCount = new Dictionary<string, int> (killCount);
 
@@ -58,7 +58,7 @@ public class GameProgress : MonoBehaviour {
     public void LoadState () {
         KarmaManager.LoadState (lastState.karmaState);
 
-        PlayerStatus.instance.inventories = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.Select (lastState.inventories, i => i == null ? null : i.Clone));
+        PlayerStatus.instance.inventories = lastState.inventories.Select (i => i == null ? null : i.Clone).ToArray ();
         PlayerStatus.instance.playerGolds = (int[]) lastState.playerGolds.Clone ();
         this.killCount = new Dictionary<string, int> (lastState.killCount);
 

@@ -15,8 +15,8 @@ public class Inventory {
                 answer.currentAccessory = new Accessory (currentAccessory.key);
             answer.potionCount = potionCount;
             answer.Items = new ItemSlot<Weapon> (Items.MaxCapacity);
-            foreach (var i in Items) {
-                answer.Items.AddItem (new Weapon (i.key, i.weaponLevel));
+            foreach (var weapon in Items) {
+                answer.Items.AddItem (new Weapon (weapon.key, weapon.weaponLevel));
             }
             return answer;
         }

@@ -54,28 +54,28 @@ public class KarmaManager
 	//필요한 카르마 양을 계산합니다.
 	public static float GetKarmaToNextToken()
 	{
-		float a = 1;
-		float b = 100;
+		float growthRate = 1;
+		float baseKarma = 100;
 		switch (DDDControl.PlayerManager.playerCount)
 		{
 			case 1:
-				a = 1.5f;
-				b = 200;
+				growthRate = 1.5f;
+				baseKarma = 200;
 				break;
 			case 2:
-				a = 1.3f;
-				b = 100;
+				growthRate = 1.3f;
+				baseKarma = 100;
 				break;
 			case 3:
-				a = 1.25f;
-				b = 60;
+				growthRate = 1.25f;
+				baseKarma = 60;
 				break;
 			case 4:
-				a = 1.17f;
-				b = 50;
+				growthRate = 1.17f;
+				baseKarma = 50;
 				break;
 		}
-		return b * Mathf.Pow(a, instance.lifeTokenTotal);
+		return baseKarma * Mathf.Pow(growthRate, instance.lifeTokenTotal);
 	}
 
 	public static int lifeToken 

@@ -28,9 +28,7 @@ public static class StatBuffFinder
         if (targetBuff != null)
         {
             var result = (System.Func<StatStruct, int, StatStruct>)System.Delegate.CreateDelegate(typeof(System.Func<StatStruct, int, StatStruct>), targetBuff);
-            System.Func<StatStruct, StatStruct> buffFunction = s => result(s, number);
-            
-            return buffFunction;
+            return s => result(s, number);
         }
 
         return null;
@@ -272,8 +270,8 @@ public class Stats : MonoBehaviour
             }
             if(FloorManager.instance != null)
             {
-                int loop = FloorManager.instance.FloorNum;
-                AddBuff("EnemyStrongerByFloor", (stat) => StatBuff.EnemyStrongerByFloor(stat, loop));
+                int floor = FloorManager.instance.FloorNum;
+                AddBuff("EnemyStrongerByFloor", (stat) => StatBuff.EnemyStrongerByFloor(stat, floor));
             }
 
             resetCurrentStats();
@@ -397,7 +395,7 @@ public class Stats : MonoBehaviour
 
     private void Die(AttackData adata)
     {
-        var stats = adata.attacker;
+        var attacker = adata.attacker;
         actor.anim.SetBool("hit", false);
         actor.anim.SetBool("down", false);
         if (actor.HasState("die"))
@@ -408,18 +406,18 @@ public class Stats : MonoBehaviour
         if (dead)
             return;
 
-        if (stats != null)
+        if (attacker != null)
         {
-            if(stats.GetComponent<PlayerControl>() != null)
+            if(attacker.GetComponent<PlayerControl>() != null)
             {
                 KarmaManager.instance.AddKarma(currentStats.soul);
-                stats.SendMessage("KillCount", monsterName, SendMessageOptions.DontRequireReceiver);
+                attacker.SendMessage("KillCount", monsterName, SendMessageOptions.DontRequireReceiver);
             }
             else
             {
-                StatStruct playerStat = stats.currentStats;
-                playerStat.soul += currentStats.soul;
-                stats.currentStats = playerStat;
+                StatStruct attackerStats = attacker.currentStats;
+                attackerStats.soul += currentStats.soul;
+                attacker.currentStats = attackerStats;
             }
         }
 
@@ -433,7 +431,7 @@ public class Stats : MonoBehaviour
 
         dead = true;
         if(dieEvent != null)
-            dieEvent(this, stats);
+            dieEvent(this, attacker);
     }
 
     private void Stun(AttackData adata)
@@ -461,10 +459,10 @@ public class Stats : MonoBehaviour
 
         var elementalDamage = fireDamage + iceDamage + lightningDamage;
 
-        var physandskill = physicalDamage * adata.damageMultiplier;
-        var ityesok = elementalDamage * adata.elementalMultiplier;
+        var scaledPhysical = physicalDamage * adata.damageMultiplier;
+        var scaledElemental = elementalDamage * adata.elementalMultiplier;
 
-        return Mathf.Max(0f, physandskill + ityesok);
+        return Mathf.Max(0f, scaledPhysical + scaledElemental);
     }
 
     private IEnumerator BlinkRed()
@@ -546,11 +544,11 @@ public class Stats : MonoBehaviour
         }
     }
 
-    private bool IsDefenseValid(Vector2 attackDirection)
+    private bool IsDefenseValid(Vector2 attackPosition)
     {
         float characterDirection = transform.rotation.eulerAngles.z;
-        float pointDirection = Mathf.Atan2((attackDirection.y - transform.position.y),
-            (attackDirection.x - transform.position.x))
+        float pointDirection = Mathf.Atan2((attackPosition.y - transform.position.y),
+            (attackPosition.x - transform.position.x))
             * Mathf.Rad2Deg
             - 90;
 

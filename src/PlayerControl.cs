@@ -178,8 +178,8 @@ public class PlayerControl : MonoBehaviour
     float OrderInteractEnumerable(Tuple<IShowingText, MonoBehaviour> tuple)
     {
         float distance = Vector2.SqrMagnitude(tuple.Second.transform.position - transform.position);
-        int temp = isInteractable(tuple.First) ? 1 : 4;
-        return distance * temp;
+        int weight = isInteractable(tuple.First) ? 1 : 4;
+        return distance * weight;
     }
 
     IShowingText touchedInteractable

@@ -14,9 +14,9 @@ public class SetRoundedDirection : ReservedActionPlayer
         }
 
         Vector2 v = actor.direction;
-        float c = -Mathf.Atan2(v.x, v.y) * Mathf.Rad2Deg;
-        c -= delta;
-        c = Mathf.Round(c * (float)revUnitRotation) * unitRotation;
-        actor.transform.rotation = Quaternion.Euler(0, 0, c + delta);
+        float angle = -Mathf.Atan2(v.x, v.y) * Mathf.Rad2Deg;
+        angle -= delta;
+        angle = Mathf.Round(angle * (float)revUnitRotation) * unitRotation;
+        actor.transform.rotation = Quaternion.Euler(0, 0, angle + delta);
     }
 }
