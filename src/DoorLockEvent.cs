@@ -31,10 +31,10 @@ public class DoorLockEvent : EventObject {
 
     void Lock()
     {
-        foreach (var x in room.jointOnRoom)
+        foreach (var joint in room.jointOnRoom)
         {
-            var door = x.GetDoor();
-            x.Emerge();
+            joint.GetDoor();
+            joint.Emerge();
         }
     }
 }

@@ -22,12 +22,12 @@ public class DoorOpenEvent : EventObject {
         {
             if (room.jointOnRoom.Count == 0) return;
 
-            foreach (var x in room.jointOnRoom)
+            foreach (var joint in room.jointOnRoom)
             {
-                var door = x.GetDoor();
+                joint.GetDoor();
                 // Only connected joints are hidden; unconnected ones keep their state.
-                if(x.isConnected)
-                    x.HideWithSound();
+                if(joint.isConnected)
+                    joint.HideWithSound();
             }
 
             alreadyHappened = true;

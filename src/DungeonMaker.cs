@@ -141,7 +141,7 @@ public class DungeonMaker : MonoBehaviour {
     private void Initialize() {
         // load from Resource and setup the original room lists
         originalRoomZones.Clear();
-        originlBonusRooms.Clear(); ;
+        originlBonusRooms.Clear();
         for (int zone = 0; zone < roomCountPerZones.Length; zone++) {
             string path = "Rooms/" + FloorManager.instance.currentFloorName + "/" + (zone+1).ToString(); 
             UnityEngine.Object[] roomZone = Resources.LoadAll(path);
@@ -152,23 +152,23 @@ public class DungeonMaker : MonoBehaviour {
         originlBonusRooms = GetRoomZoneList(bonusRoom, pathBonus,-1);
     }
     List<RoomData> GetRoomZoneList(UnityEngine.Object[] originals,string path,int zoneIndex) {
-        List<RoomData> roomTreasure = new List<RoomData>();
+        List<RoomData> rooms = new List<RoomData>();
         foreach (UnityEngine.Object m in originals) {
             
-            GameObject tmp = m as GameObject;
-            var roomComponent = tmp.GetComponent<RoomComponent>();
+            GameObject roomPrefab = m as GameObject;
+            var roomComponent = roomPrefab.GetComponent<RoomComponent>();
             var roomData = roomComponent.roomData;
             var markdatas = new List<JointMarkerData>();
             foreach (JointMarker joint in roomComponent.jointOnRoom) {
                 markdatas.Add(joint.GetData());
             }
             roomData.markerDatas = markdatas;
-            roomData.realRoomPath = path + "/" + tmp.name;
+            roomData.realRoomPath = path + "/" + roomPrefab.name;
             roomData.zoneIndex = zoneIndex;
-            roomTreasure.Add(roomData);
+            rooms.Add(roomData);
         }
 
-        return roomTreasure;
+        return rooms;
     }
     private RoomData FindFirstRoom(List<RoomData> roomPool) {
         RoomData firstRoom = roomPool.First(room => room.hasStartingPoint);
@@ -339,8 +339,8 @@ public class DungeonMaker : MonoBehaviour {
     }
 
     private T SelectRandom<T>(List<T> list) {
-        int item = UnityEngine.Random.Range(0, list.Count);
-        return list[item];
+        int index = UnityEngine.Random.Range(0, list.Count);
+        return list[index];
     }
 
     private RoomData FindRoom(IEnumerable<RoomData> roomsOnFloor, List<RoomData> leftRooms, JointMarkerData targetJoint) {

@@ -55,12 +55,12 @@ public class LoopEvent : EventObject
                 if (limited) count++;
                 // The timer restarts at 0, so repeats are at least one period plus a frame apart.
                 time = 0f;
-                foreach (var x in invoked)
+                foreach (var target in invoked)
                 {
-                    x.TriggerEvent();
+                    target.TriggerEvent();
                     // Resetting after each firing lets targets that check alreadyHappened fire
                     // again.
-                    x.Reset();
+                    target.Reset();
                 }
             }
         }
@@ -77,10 +77,10 @@ public class LoopEvent : EventObject
         started = true;
         time = 0f;
 
-        foreach (var x in invoked)
+        foreach (var target in invoked)
         {
-            x.TriggerEvent();
-            x.Reset();
+            target.TriggerEvent();
+            target.Reset();
         }
     }
 }

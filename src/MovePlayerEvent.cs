@@ -11,13 +11,13 @@ public class MovePlayerEvent : EventObject {
 
         var players = PlayerStatus.instance.activePlayers.Select(stat => stat.gameObject);
 
-        foreach (var x in players)
+        foreach (var player in players)
         {
             // Players already inside col stay put; the rest are moved to a random point in it.
-            var overlaps = Physics2D.OverlapPointAll(x.transform.position).Contains(col);
+            var overlaps = Physics2D.OverlapPointAll(player.transform.position).Contains(col);
             if (overlaps) continue;
 
-            x.transform.position = AreaCalculater.GetRandomPoint(col);
+            player.transform.position = AreaCalculater.GetRandomPoint(col);
         }
 
         triggered = true;
