@@ -10,7 +10,7 @@ public class AreaCalcTest : MonoBehaviour {
             return;
 
         for (int i = 0; i < 200; i++) {
-            var point = ((IEnumerable<Collider2D>) cols).GetRandomPoint (true);
+            var point = cols.GetRandomPoint (true);
             Gizmos.DrawCube (point, Vector3.one * 0.1f);
         }
     }

@@ -25,7 +25,7 @@ public class CutsceneCanvas : MonoBehaviour {
                 return _instance;
             }
             Canvas canvas = FindObjectOfType<Canvas>();
-            GameObject instance = (GameObject)Instantiate(Resources.Load<GameObject>("Cutscene"));
+            GameObject instance = Instantiate(Resources.Load<GameObject>("Cutscene"));
             instance.transform.SetParent(canvas.transform);
             instance.transform.localScale = Vector3.one;
             instance.transform.localPosition = Vector3.zero;
@@ -50,7 +50,7 @@ public class CutsceneCanvas : MonoBehaviour {
             instance.boxes.Add(speaker, value);
             return value;
         }
-        GameObject tbGO = (GameObject)Instantiate(Resources.Load<GameObject>("Textbox"));
+        GameObject tbGO = Instantiate(Resources.Load<GameObject>("Textbox"));
         tbGO.transform.SetParent(instance.transform);
         Textbox tb = tbGO.GetComponent<Textbox>();
         instance.boxes.Add(speaker, tb);
